@@ -1,0 +1,282 @@
+using System;
+using UnityEngine;
+
+[AddComponentMenu("Bravo/GUI/SlideBar/Bar")]
+public class SlideBar : MonoBehaviour
+{
+    public delegate void OnSlideBarValueChange(SlideBar _targetSlideBar);
+
+    public SlideBarDragableAnchor dragableAnchor;
+
+    public float minValue;
+
+    public float maxValue;
+
+    public float maxDistance;
+
+    public Vector3 movementAxis;
+
+    public Vector3 farthestAnchorPosition;
+
+    public Vector3 originalAnchorPosition;
+
+    public bool snap;
+
+    public float snapUmbral;
+
+    public exSoftClip maskedBar;
+
+    public bool hasMaskedBar;
+
+    public Vector3 minimumHandle;
+
+    public Vector3 maximumHandle;
+
+    private Vector3 previousFrameAnchorPosition = Vector3.zero;
+
+    private float originalBarClipWidth;
+
+    private float originalBarClipHeigth;
+
+    private Transform myAnchorTransform;
+
+    private int minMaxDifference;
+
+    private int currentPosition;
+
+    private float previousDistanceFromOrigin;
+
+    public event OnSlideBarValueChange OnSlideBarValueChangeEvent;
+
+    /// <summary>
+    /// maxDistance is scaled by this object's scale along the axis before the axis is normalized.
+    /// With a distance of 2 and a scale of 3 on that axis, the travel becomes 6 world units.
+    /// </summary>
+    private void Awake()
+    {
+        maxDistance *= Vector3.Scale(base.transform.localScale, movementAxis).magnitude;
+        movementAxis.Normalize();
+        myAnchorTransform = dragableAnchor.transform;
+        originalAnchorPosition = myAnchorTransform.transform.position;
+        farthestAnchorPosition = myAnchorTransform.position + movementAxis * maxDistance;
+        // The value range is truncated to whole steps; snapping divides the travel by this number,
+        // so a range below 1 gives a step count of zero.
+        minMaxDifference = (int)(maxValue - minValue);
+        currentPosition = 0;
+        maximumHandle = myAnchorTransform.position + movementAxis * maxDistance;
+        minimumHandle = myAnchorTransform.position;
+        if (maskedBar != null)
+        {
+            originalBarClipWidth = maskedBar.width;
+            originalBarClipHeigth = maskedBar.height;
+        }
+        if (movementAxis == Vector3.zero)
+        {
+            Debug.LogWarning("MovementAxis must be different to 0 so scrollbar can works");
+        }
+    }
+
+    /// <summary>
+    /// Subscribes while enabled and unsubscribes on disable, so a disabled bar ignores anchor
+    /// events.
+    /// </summary>
+    private void OnEnable()
+    {
+        dragableAnchor.onMove += DragableAnchorMovedEvent;
+        dragableAnchor.onTouchUp += OnTouchUpEvent;
+    }
+
+    private void OnDisable()
+    {
+        dragableAnchor.onTouchUp -= OnTouchUpEvent;
+        dragableAnchor.onMove -= DragableAnchorMovedEvent;
+    }
+
+    /// <summary>
+    /// Moves the anchor along the axis by the touch delta. In snap mode it jumps a whole step
+    /// forward or back; in either mode it then updates the fill and raises the change event.
+    /// </summary>
+    public void DragableAnchorMovedEvent(DeviceInput _input, Vector3 _newPosition)
+    {
+        bool flag = false;
+        bool flag2 = true;
+        bool flag3 = false;
+        // A zero previous position marks the first event after a release or a snap, so the delta
+        // is skipped for that frame.
+        if (previousFrameAnchorPosition != Vector3.zero)
+        {
+            Vector3 vector = _newPosition - previousFrameAnchorPosition;
+            Vector3 position = myAnchorTransform.position + Vector3.Scale(vector, new Vector3(Mathf.Abs(movementAxis.x), Mathf.Abs(movementAxis.y), Mathf.Abs(movementAxis.z)));
+            if (snap)
+            {
+                if (vector.magnitude > snapUmbral)
+                {
+                    float num = Vector3.Distance(position, originalAnchorPosition);
+                    flag2 = IsForward(vector);
+                    flag3 = (num == previousDistanceFromOrigin);
+                    previousDistanceFromOrigin = num;
+                }
+                else
+                {
+                    flag3 = true;
+                }
+                // Step length. A travel of 100 with values from 0 to 10 gives steps of 10 units.
+                float num2 = maxDistance / (float)minMaxDifference;
+                currentPosition = Mathf.RoundToInt(GetCurrentDistance() / num2);
+                float num3 = num2 * (float)(currentPosition + 1);
+                num3 = Mathf.Clamp(num3, num2, maxDistance);
+                float num4 = num2 * (float)(currentPosition - 1);
+                num4 = Mathf.Clamp(num4, 0f, num2 * (float)minMaxDifference);
+                if (num3 <= maxDistance && flag2 && !flag3)
+                {
+                    myAnchorTransform.position = originalAnchorPosition + movementAxis * num3;
+                    flag = true;
+                }
+                else if (num4 >= 0f && !flag2 && !flag3)
+                {
+                    myAnchorTransform.position = originalAnchorPosition + movementAxis * num4;
+                    flag = true;
+                }
+                else
+                {
+                    flag = true;
+                }
+            }
+            else
+            {
+                myAnchorTransform.position = position;
+                if (IsMinimumReached())
+                {
+                    myAnchorTransform.position = originalAnchorPosition + movementAxis * maxDistance;
+                }
+                if (IsMaximumReached())
+                {
+                    myAnchorTransform.position = originalAnchorPosition;
+                }
+            }
+            if (maskedBar != null)
+            {
+                if (movementAxis == Vector3.up || movementAxis == Vector3.down)
+                {
+                    maskedBar.height = originalBarClipHeigth * GetCurrentPercentage();
+                }
+                else if (movementAxis == Vector3.left || movementAxis == Vector3.right)
+                {
+                    maskedBar.width = originalBarClipWidth * GetCurrentPercentage();
+                }
+            }
+            if (OnSlideBarValueChangeEvent != null)
+            {
+                OnSlideBarValueChangeEvent(this);
+            }
+        }
+        // After a snap the reference is cleared, so the next move starts fresh rather than
+        // measuring from before the jump.
+        if (!flag)
+        {
+            previousFrameAnchorPosition = _newPosition;
+        }
+        else
+        {
+            previousFrameAnchorPosition = Vector3.zero;
+        }
+    }
+
+    private bool IsMinimumReached()
+    {
+        float a = Vector3.Distance(myAnchorTransform.position, originalAnchorPosition);
+        return a >= maxDistance;
+    }
+
+    private bool IsMaximumReached()
+    {
+        float a = Vector3.Distance(myAnchorTransform.position, farthestAnchorPosition);
+        return a >= maxDistance;
+    }
+
+    private bool IsForward(Vector3 direction)
+    {
+        if (Mathf.Abs(direction.y) > Mathf.Abs(direction.x))
+        {
+            if (direction.y > 0f)
+            {
+                return true;
+            }
+            return false;
+        }
+        else
+        {
+            if (direction.x > 0f)
+            {
+                return true;
+            }
+            return false;
+        }
+    }
+
+    public float GetCurrentValue()
+    {
+        return Mathf.Clamp(GetCurrentPercentage() * (maxValue - minValue) + minValue, minValue, maxValue);
+    }
+
+    public int GetRoundedCurrentValue()
+    {
+        return Mathf.RoundToInt(GetCurrentValue());
+    }
+
+    /// <summary>
+    /// The fraction of travel is the straight distance from the start. It is only valid while the
+    /// anchor stays on the axis, and it is unclamped in free-drag mode.
+    /// </summary>
+    public float GetCurrentPercentage()
+    {
+        float a = Vector3.Distance(myAnchorTransform.position, originalAnchorPosition);
+        return a / maxDistance;
+    }
+
+    public float GetCurrentDistance()
+    {
+        return (1f - GetCurrentPercentage()) * maxDistance;
+    }
+
+    public void OnTouchUpEvent(DeviceInput _input)
+    {
+        previousFrameAnchorPosition = Vector3.zero;
+    }
+
+    /// <summary>
+    /// Out-of-range values are logged and then clamped, so the call still moves the anchor. A value
+    /// of 15 on a 10 to 20 bar sets the position to 50%.
+    /// </summary>
+    public void SetValue(float _value)
+    {
+        if (_value < minValue || _value > maxValue)
+        {
+            Debug.LogError("You must assign a valid value for SlideBar between: " + minValue + " " + maxValue);
+        }
+        _value = Mathf.Clamp(_value, minValue, maxValue);
+        float a = maxValue - minValue;
+        float b = _value - minValue;
+        float num = b / a;
+        SetPercentage(num);
+    }
+
+    public void SetPercentage(float _newPercentage)
+    {
+        _newPercentage = Mathf.Clamp(_newPercentage, 0f, 1f);
+        // Sets the anchor and the fill without raising the change event.
+        Vector3 vector = originalAnchorPosition + movementAxis * maxDistance * _newPercentage;
+        myAnchorTransform.position = vector;
+        if (maskedBar != null)
+        {
+            if (movementAxis == Vector3.up || movementAxis == Vector3.down)
+            {
+                maskedBar.height = originalBarClipHeigth * GetCurrentPercentage();
+            }
+            else if (movementAxis == Vector3.left || movementAxis == Vector3.right)
+            {
+                maskedBar.width = originalBarClipWidth * GetCurrentPercentage();
+            }
+        }
+    }
+}
