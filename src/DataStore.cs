@@ -100,7 +100,7 @@ public class DataStore<T>{
 	/// <returns>The retrieve.</returns>
 	/// <param name="objectId">Object identifier.</param>
 	/// <param name="actualDataVersion">Actual data version, used when you want to retrieve object but maybe is not updated</param>
-	public IEnumerator Retrieve(string objectId, int actualDataVersion){
+	public IEnumerator Retrieve(string objectId, int actualDataVersion = 0){
 		
 		// The local file is read first; the backend is asked only when no object was read or its
 		// dataVersion is below actualDataVersion, and the service is available.

@@ -82,7 +82,7 @@ public class EndEventMulti : MonoBehaviour
 
         // SECTION EVENT RETRY COINS -----------------------------------
 
-        if (App.Instance.game.gameMode == Game.GameType.ALL_SPORTS || App.Instance.game.gameMode == Game.GameType.ONLINE_CHAMPIONSHIP)
+        if (App.Instance.game.gameMode == Game.GameType.CHAMPIONSHIP || App.Instance.game.gameMode == Game.GameType.ONLINE_CHAMPIONSHIP)
         {
             retryCoinsText.text = "x" + App.Instance.game.GetCoinsToRetry(_sportType);
         }
@@ -329,7 +329,7 @@ public class EndEventMulti : MonoBehaviour
 
         if (user != null)
         {
-            if (App.Instance.game.gameMode == Game.GameType.ALL_SPORTS || App.Instance.game.gameMode == Game.GameType.ONLINE_CHAMPIONSHIP)
+            if (App.Instance.game.gameMode == Game.GameType.CHAMPIONSHIP || App.Instance.game.gameMode == Game.GameType.ONLINE_CHAMPIONSHIP)
             {
                 int coinsToRetry = App.Instance.game.GetCoinsToRetry(mySportType);
                 // Too few coins: the coin counter flashes red for 0.7 s and the retry button stays

@@ -8,7 +8,7 @@ public abstract class SceneWithHud : MonoBehaviour {
 	public Camera gameCamera;
 	private bool IsPaused { get; set;}
 
-	protected void Awake()
+	protected virtual void Awake()
 	{
 		// Adds this scene's tracks to the shared playlist before music starts.
 		MusicManager.Instance.playList.AddRange(playList);
@@ -21,12 +21,12 @@ public abstract class SceneWithHud : MonoBehaviour {
 		}
 	}
 
-	protected void Start() 
+	protected virtual void Start() 
 	{
 		StartCoroutine( App.Instance.StartAsyncInitializations(System.Environment.UserName,"caca") );
 	}
 
-	protected void Update()
+	protected virtual void Update()
 	{
 	
 	}
