@@ -26,8 +26,6 @@ namespace UnityEngine
         public Transform transform { get { return m_transform; } }
         public GameObject gameObject { get { return this; } }
 
-        public bool CompareTag(string tag) { return this.tag == tag; }
-
         /// <summary>Unity 3: sets the own flag; Awake (first time), OnEnable and OnDisable follow it.</summary>
         public bool active
         {
