@@ -29,6 +29,7 @@ namespace JsonFx.Json
         internal static readonly JsonSerializerSettings Settings = new JsonSerializerSettings
         {
             ContractResolver = new Resolver(),
+            DateParseHandling = DateParseHandling.None,
             Converters = { new StringEnumConverter(), new UntypedConverter() },
         };
 

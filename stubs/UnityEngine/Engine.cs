@@ -31,7 +31,8 @@ namespace UnityEngine
         public static bool QuitRequested { get; internal set; }
 
         // stand-in's own: host API
-        /// <summary>Destroys every object (no messages), forgets scenes and prefabs, time and input back to 0.</summary>
+        /// <summary>Destroys every object (no messages), forgets scenes, prefabs and SceneLoaded handlers, time
+        /// and input back to 0.</summary>
         public static void Reset()
         {
             foreach (GameObject go in objects)
@@ -57,6 +58,7 @@ namespace UnityEngine
             loadedLevelName = "";
             loadedLevel = 0;
             QuitRequested = false;
+            SceneLoaded = null;
         }
 
         // stand-in's own: host API
