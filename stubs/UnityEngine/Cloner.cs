@@ -41,7 +41,6 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(src.name);
             go.tag = src.tag;
-            go.layer = src.layer;
             go.m_active = src.m_active;
             map[src] = go;
             map[src.transform] = go.transform;

@@ -13,7 +13,6 @@ namespace UnityEngine
         Transform m_transform;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name)
@@ -38,6 +37,7 @@ namespace UnityEngine
                 foreach (Component c in components.ToArray())
                 {
                     MonoBehaviour mb = c as MonoBehaviour;
+                    if (m_active != value) break;
                     if (mb == null || mb.pendingWake || mb.destroyed) continue;
                     if (value) Engine.Wake(mb);
                     else
