@@ -17,6 +17,13 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type t) { return m_gameObject.GetComponentInChildren(t); }
         public T[] GetComponentsInChildren<T>() where T : Component { return m_gameObject.GetComponentsInChildren<T>(); }
         public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
+
+        public Renderer renderer { get { return GetComponent<Renderer>(); } }
+        public Camera camera { get { return GetComponent<Camera>(); } }
+        public Collider collider { get { return GetComponent<Collider>(); } }
+        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+        public Animation animation { get { return GetComponent<Animation>(); } }
+        public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
     }
 
     public class Behaviour : Component

@@ -46,6 +46,7 @@ namespace UnityEngine
             pendingDestroy.Clear();
             coroutines.Clear();
             invokes.Clear();
+            touching.Clear();
             scenes.Clear();
             prefabs.Clear();
             pendingLoad = null;
@@ -138,13 +139,14 @@ namespace UnityEngine
         }
 
         // stand-in's own: host API
-        /// <summary>One frame: time, Start, Update, coroutines and invokes, LateUpdate, then destroys and a
-        /// pending level load.</summary>
+        /// <summary>One frame: time, trigger messages, Start, Update, coroutines and invokes, LateUpdate, then
+        /// destroys and a pending level load.</summary>
         public static void Frame()
         {
             frameCount++;
             timeD += Step * timeScale;
             realtime += Step;
+            Triggers();
             for (int i = 0; i < behaviours.Count; i++)
             {
                 MonoBehaviour mb = behaviours[i];

@@ -138,6 +138,13 @@ namespace UnityEngine
             return found.ToArray();
         }
 
+        public Renderer renderer { get { return GetComponent<Renderer>(); } }
+        public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+        public Animation animation { get { return GetComponent<Animation>(); } }
+
+        /// <summary>Nothing is drawn, so sampling a pose changes nothing.</summary>
+        public void SampleAnimation(AnimationClip animation, float time) { }
+
         public void SendMessage(string methodName) { SendMessage(methodName, null); }
         /// <summary>Calls the method on every script of this (active) object; logs when none has it.</summary>
         public void SendMessage(string methodName, object value)

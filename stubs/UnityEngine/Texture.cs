@@ -1,4 +1,5 @@
-// Plain stand-in for the Unity engine's Texture and Texture2D: blank holders of a size (no pixels).
+// Plain stand-in for the Unity engine's Texture, Texture2D and RenderTexture: blank holders of a size
+// (no pixels).
 namespace UnityEngine
 {
     public class Texture : Object
@@ -8,4 +9,9 @@ namespace UnityEngine
     }
 
     public sealed class Texture2D : Texture { }
+
+    public sealed class RenderTexture : Texture
+    {
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+    }
 }
