@@ -14,7 +14,7 @@ public class NetworkStatus : MonoBehaviour {
     public event connectionRecovered connectionRecoveredEvent;
     public float timeBetweenEachCheck = 5.0f;
     public bool simulateLostConnection = false;
-    public const string TestUrl = "http://www.google.com";
+    public static string TestUrl = "http://www.google.com";
 
     /// <summary>
     /// HasConnection already folds in the simulateLostConnection override, so transitions are
