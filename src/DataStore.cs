@@ -21,7 +21,7 @@ public class DataStore<T>{
 	string extension = ".json";
 	
 	/// <summary>
-	/// Set only from the local file in Retrieve.
+	/// Set in Retrieve, from the local file or from the backend.
 	/// </summary>
 	public T ObjectTray  {get; private set;}
 
@@ -95,7 +95,7 @@ public class DataStore<T>{
 	}
 
 	/// <summary>
-	/// Retrieve a Data Object giving objectId, if connection is avaliable gets a new object and ParseObjectRetrieved event is fired
+	/// Retrieve a Data Object giving objectId, if connection is avaliable and the local copy is missing or older gets the online object and keeps it locally too
 	/// </summary>
 	/// <returns>The retrieve.</returns>
 	/// <param name="objectId">Object identifier.</param>
@@ -138,6 +138,14 @@ public class DataStore<T>{
 			ParseObject<T> parseObject = new ParseObject<T>();
 			
 			yield return ParseRestApi.Instance.StartCoroutine(parseObject.Get(objectId));
+			
+			// A missing object still parses, into one without objectId; only a stored one is kept.
+			ParseBaseModel onlineModel = parseObject.ParseObjectContainer as ParseBaseModel;
+			if(onlineModel != null && onlineModel.IsStoredOnline()){
+				
+				ObjectTray = parseObject.ParseObjectContainer;
+				yield return ParseRestApi.Instance.StartCoroutine(Store(ObjectTray, false, objectId));
+			}
 		}
 		
 		if(ObjectTray == null){
