@@ -49,12 +49,13 @@ public class ParseObject<T>{
 		
 		yield return ParseRestApi.Instance.StartCoroutine(Create(newUser, ParseRestApi.ParseService.USERS));
 		
-		// The container is set only when Create got a response for a ParseBaseModel.
+		// The container is set only when Create got a response for a ParseBaseModel, or still holds
+		// what an earlier request on this object left, so the response is checked too.
 		ParseBaseUser user = ParseObjectContainer as ParseBaseUser;
+		UserCreatedResponse response = result.GetUserCreatedResponse();
 		
-		if(user != null) // when the class is not a parse user, persistig object is not possible
+		if(user != null && response != null) // when the class is not a parse user, persistig object is not possible
 		{
-			UserCreatedResponse response = result.GetUserCreatedResponse();
 			user.sessionToken = response.sessionToken;
 			user.createdAt = response.createdAt;
 			user.objectId = response.objectId;
