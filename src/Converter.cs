@@ -38,8 +38,8 @@ public class Converter<T> {
 	}
 
 	/// <summary>
-	/// Takes the first comma-separated field whose name contains key and strips braces, quotes and
-	/// colons: {"a":1,"sessionToken":"xyz"} with key sessionToken gives xyz. Returns an empty
+	/// Takes the first comma-separated field whose name contains key and strips braces and quotes:
+	/// {"a":1,"sessionToken":"r:xyz"} with key sessionToken gives r:xyz. Returns an empty
 	/// string when no field matches.
 	/// </summary>
 	public static string getValue(string key, string json){
@@ -55,7 +55,7 @@ public class Converter<T> {
 					value = value+":"+p[i];
 				}
 				
-				valuestring =value;
+				valuestring =value.TrimStart(':');
 				break;
 			}
 		}
@@ -63,7 +63,6 @@ public class Converter<T> {
 		valuestring = valuestring.Replace("{", string.Empty);
 		valuestring = valuestring.Replace("\"", string.Empty);
 		valuestring = valuestring.Replace("}", string.Empty);
-		valuestring = valuestring.Replace(":", string.Empty);
 		
 		return valuestring;	
 	}
