@@ -921,9 +921,8 @@ public class Game {
             bool beatten = false;
 
 
-            // Server writes happen only when the fresh query held this sport. A sport with no
-            // record on the server is never created here, because the create branch sits inside
-            // this check.
+            // A sport that the fresh query held is checked against the server's record; a sport
+            // with no record on the server gets this one created.
             if(worldRecords.ContainsKey(_newWorldRecord.sportType)) {
                 yield return ParseRestApi.Instance.StartCoroutine(parseWorldRecord.Get(worldRecords[_newWorldRecord.sportType].objectId));
 
@@ -939,7 +938,11 @@ public class Game {
                     yield return App.Instance.StartCoroutine(parseWorldRecord.Create(_newWorldRecord));
                     beatten = true;
                 }
-            } 
+            } else {
+                Debug.Log("WORLD RECORD ADDED");
+                yield return App.Instance.StartCoroutine(parseWorldRecord.Create(_newWorldRecord));
+                beatten = true;
+            }
 
             // The local cache takes the new value even when no server write happened, so later
             // local checks compare against it.
