@@ -105,6 +105,7 @@ public class ShopMenu : MonoBehaviour
 
 	private void ButtonRestorePurchases(DeviceInput input, GameObject _sender) {
 		ChangeState(SHOP_STATES.waitingForPurchase);
+		store.RestorePurchases();
 	}
 	
 	private void CloseButton(DeviceInput input, MeshButton _sender)
