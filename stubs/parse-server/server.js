@@ -20,5 +20,6 @@ ParseServer.startApp({
   serverURL: `http://127.0.0.1:${port}${mountPath}`,
   allowClientClassCreation: true, // the game creates its classes by saving objects
   enforcePrivateUsers: false, // the game finds other users with GET users?where=...
+  revokeSessionOnPasswordReset: false, // the game sends the password on every user update and keeps its session
   logsFolder: null,
 });
