@@ -1,5 +1,6 @@
 // Plain stand-in for the Unity engine's WWW (Unity 3/4 form), doing real HTTP: GET, or POST with the given
 // headers. A coroutine that yields it resumes once the response is in; text, bytes and error wait for it.
+// It reaches only this machine: an address elsewhere fails at once, as a device without a network would.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,6 +23,13 @@ namespace UnityEngine
         public WWW(string url, byte[] postData, Hashtable headers)
         {
             this.url = url;
+            Uri uri;
+            if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || !uri.IsLoopback)
+            {
+                m_error = "Not reachable from here: " + url;
+                task = Task.CompletedTask;
+                return;
+            }
             HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
             string contentType = "application/x-www-form-urlencoded";
             if (headers != null)
