@@ -18,7 +18,7 @@ public static partial class Host
 
 	/// <summary>
 	/// Points the network probe at the backend and hands the engine the prefabs the code loads by name
-	/// and the scenes it loads.
+	/// and the scenes it loads: one call per scene group (each group in its own file of this class).
 	/// </summary>
 	public static void Setup()
 	{
@@ -38,5 +38,6 @@ public static partial class Host
 			blackboard.parseFileName = "localUser";
 			return blackboard.gameObject;
 		}));
+		Menus();
 	}
 }
