@@ -159,7 +159,9 @@ public static class Build
 	}
 
 	/// <summary>
-	/// Blank clips named name0, name1, ...
+	/// Blank clips named name0, name1, ... For a SceneWithHud's playList give none or at least two:
+	/// MusicManager adds each scene's list to its own on every load, and its shuffle spins for ever on
+	/// a list that holds one clip only, repeated.
 	/// </summary>
 	public static AudioClip[] Clips(string name, int count)
 	{

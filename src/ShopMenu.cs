@@ -159,7 +159,7 @@ public class ShopMenu : MonoBehaviour
 		Blackboard.Instance.gameState.hasPurchasedTheApp = true;
 
 		removeAdsButton.gameObject.SetActiveRecursively(false);
-		GameObject internalBanner = GameObject.Find("InternalBanner");
+		GameObject internalBanner = GameObject.Find("InternalBannerAndroid");
 		
 		if(internalBanner != null)
 		{
