@@ -1,5 +1,8 @@
+using System;
+using System.Collections;
 using System.IO;
 using UnityEngine;
+using Xunit;
 
 /// <summary>
 /// Starts a test from a clean engine, a fresh save folder and the host's prefabs and scenes. Offline,
@@ -9,11 +12,30 @@ static class GameHost
 {
     public const string Offline = "http://127.0.0.1:9/";
 
+    /// <summary>The backend's address from the host's settings, read before any Start replaces it.</summary>
+    public static readonly string Online = Host.ParseUrl;
+
+    static GameHost() { }
+
     public static void Start(string parseUrl = Offline)
     {
         Engine.Reset();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "athletics-tests", Path.GetRandomFileName());
         Host.ParseUrl = parseUrl;
         Host.Setup();
+    }
+
+    /// <summary>Runs a coroutine on the given script (the App by default) and frames until it ends.</summary>
+    public static void Run(IEnumerator routine, MonoBehaviour on = null)
+    {
+        bool done = false;
+        (on ?? App.Instance).StartCoroutine(Then(routine, () => done = true));
+        Assert.True(Engine.RunUntil(() => done, 3000), "the coroutine did not end");
+    }
+
+    static IEnumerator Then(IEnumerator routine, Action end)
+    {
+        yield return routine;
+        end();
     }
 }
