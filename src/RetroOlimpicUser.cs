@@ -64,10 +64,11 @@ public class RetroOlimpicUser : ParseBaseUser
 
     /// <summary>
     /// Keeps one record per sport, keyed by the sport ID string. Returns true for a first record or
-    /// a better one, and then fills NewRecordTray.
+    /// a better one, and then fills NewRecordTray. A mark of 0 (all faults) is no record.
     /// </summary>
     public bool AddNewRecord(GenericSportData _newSportData)
     {
+        if (_newSportData.record <= 0) return false;
         bool isBest = false;
         GenericSportData oldSportData = null;
 
