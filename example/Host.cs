@@ -39,5 +39,6 @@ public static partial class Host
 			return blackboard.gameObject;
 		}));
 		Menus();
+		Multiplayer();
 	}
 }
