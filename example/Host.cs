@@ -38,5 +38,6 @@ public static partial class Host
 			blackboard.parseFileName = "localUser";
 			return blackboard.gameObject;
 		}));
+		SportScenes.Register();
 	}
 }

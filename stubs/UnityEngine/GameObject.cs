@@ -49,10 +49,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Children first, then this object: its OnEnable sees its children already set, and a
+        /// child it switches off there stays off.</summary>
         public void SetActiveRecursively(bool state)
         {
-            active = state;
             foreach (Transform child in transform.children.ToArray()) child.gameObject.SetActiveRecursively(state);
+            active = state;
         }
 
         internal Component Attach(Component c)

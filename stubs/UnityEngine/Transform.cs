@@ -19,12 +19,20 @@ namespace UnityEngine
 
         internal Transform Root { get { return m_parent == null ? this : m_parent.Root; } }
 
-        /// <summary>Setting it keeps the world position, rotation and scale.</summary>
+        bool IsUnder(Transform t) { return this == t || (m_parent != null && m_parent.IsUnder(t)); }
+
+        /// <summary>Setting it keeps the world position, rotation and scale; a parent inside its own
+        /// hierarchy is refused with an error, as in Unity.</summary>
         public Transform parent
         {
             get { return m_parent; }
             set
             {
+                if (value != null && value.Root == Root && value.IsUnder(this))
+                {
+                    Debug.LogError("Cannot set the parent of '" + name + "' to itself or one of its children.");
+                    return;
+                }
                 Vector3 pos = position, scale = lossyScale;
                 Quaternion rot = rotation;
                 if (m_parent != null) m_parent.children.Remove(this);
