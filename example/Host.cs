@@ -39,6 +39,7 @@ public static partial class Host
 			return blackboard.gameObject;
 		}));
 		Menus();
+		SportEvents();
 		Multiplayer();
 	}
 }
