@@ -51,8 +51,7 @@ public static partial class Host
 			Front(friends.transform);
 			friends.playNewEvent = popUp;
 			friends.backgroundSlate = Build.Sprite(friends.transform, "FriendsBackground", 0f, 0f).gameObject;
-			// Not under the window: the window hides it when shown, and its children are shown after it.
-			friends.noFriends = SmallPopUp(root, "NoFriendsPopUp", "MULTIPLAYER_NO_FRIENDS");
+			friends.noFriends = Build.LocalizedText(friends.transform, "NoFriends", 0f, 0f, "MULTIPLAYER_NO_FRIENDS").gameObject;
 			friends.playQuickMatch = Build.SpriteButton(friends.transform, "ButtonFriendsQuickMatch", 0f, 130f, 120f, 32f);
 			friends.friendsScrollList = ScrollList(friends.transform, "FriendsList", camera, 0f, 0f, 400f, 220f);
 			popUp.facebookFriendsWindow = friends.gameObject;
@@ -64,7 +63,7 @@ public static partial class Host
 			popUp.lookingForFriendsPopUp = SmallPopUp(root, "LookingForFriendsPopUp", "MULTIPLAYER_LOOKING_FRIENDS");
 			Build.FixedText(popUp.lookingForFriendsPopUp.transform, "UserName", 0f, -30f);
 			popUp.lookingAGamePopUp = SmallPopUp(root, "LookingAGamePopUp", "MULTIPLAYER_LOOKING_GAME");
-			foreach (GameObject hidden in new GameObject[] { friends.gameObject, friends.noFriends, popUp.randonMatchFoundPopUp, popUp.noRandonMatchFoundPopUp, popUp.lookingForFriendsPopUp, popUp.lookingAGamePopUp })
+			foreach (GameObject hidden in new GameObject[] { friends.gameObject, popUp.randonMatchFoundPopUp, popUp.noRandonMatchFoundPopUp, popUp.lookingForFriendsPopUp, popUp.lookingAGamePopUp })
 			{
 				hidden.SetActiveRecursively(false);
 			}

@@ -276,9 +276,8 @@ public class MultiplayerChallengeMenu : SceneWithHud
 
                 availibleChallenges.Add(_challenge);
 
-                exampleEvent.gameObject.SetActiveRecursively(true);
                 var challengeSlate = Instantiate(exampleEvent, exampleEvent.transform.position, Quaternion.identity) as ChallengeSlate;
-                exampleEvent.gameObject.SetActiveRecursively(false);
+                challengeSlate.gameObject.SetActiveRecursively(true);
 	            challengeSlate.name = "Challenge" + challengeSlates.Count;
                 
                 // Slate n is placed n-1 heights below the template. For example, with a height of

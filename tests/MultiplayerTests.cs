@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Net.Http;
+using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -61,6 +64,65 @@ public class MultiplayerTests
         ParseObject<ChallengeData> online = new ParseObject<ChallengeData>();
         GameHost.Run(online.Get(objectId));
         return online.ParseObjectContainer;
+    }
+
+    /// <summary>
+    /// Reserves every open challenge on the server under this mark (each alone, so no one's other
+    /// changes are overwritten), so that a quick match finds only the ones made after; reserving them
+    /// under an empty mark frees them again.
+    /// </summary>
+    static List<ChallengeData> Hold(string mark)
+    {
+        QueryConstraints open = new QueryConstraints();
+        open.AddEqualConstraint("challengedPlayer", null);
+        open.AddEqualConstraint("reservedUserId", String.Empty);
+        QueryProperties all = new QueryProperties();
+        all.SetLimit(1000);
+        ParseQuery<ChallengeData> query = new ParseQuery<ChallengeData>();
+        GameHost.Run(query.GetAll(all, open));
+        Reserve(query.ParseObjectsContainer, mark);
+        return query.ParseObjectsContainer;
+    }
+
+    static void Reserve(List<ChallengeData> challenges, string mark)
+    {
+        using (HttpClient client = new HttpClient())
+        {
+            client.DefaultRequestHeaders.Add("X-Parse-Application-Id", Host.ParseAppId);
+            client.DefaultRequestHeaders.Add("X-Parse-REST-API-Key", Host.ParseRestKey);
+            foreach (ChallengeData challenge in challenges)
+            {
+                StringContent field = new StringContent("{\"reservedUserId\":\"" + mark + "\"}", Encoding.UTF8, "application/json");
+                client.PutAsync(GameHost.Online + "classes/ChallengeData/" + challenge.objectId, field).Result.Dispose();
+            }
+        }
+    }
+
+    /// <summary>
+    /// From the challenge list, a quick match (the popup it shows first) into the first event.
+    /// </summary>
+    static void QuickMatch(string popUp)
+    {
+        Commands.Run("touch PlayNewEventButton");
+        Commands.Run("touch ButtonQuickMatch");
+        Assert.True(Engine.RunUntil(() => Shown(popUp), 300), popUp);
+        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "event100meterRace", 600));
+    }
+
+    /// <summary>
+    /// The race, tapped from its start board to its end screen, and back to the challenge list.
+    /// </summary>
+    static float PlayRace()
+    {
+        foreach (string line in new[] { "wait 1", "touch Tutorial", "wait 0.5", "touch StartEventMulti/StartButton", "wait 5.1", "tap ButtonA,ButtonB 120 0.125", "wait 5" })
+        {
+            Commands.Run(line);
+        }
+        float mark = float.Parse(GameHost.Text("EndEventMulti/CurrentEventRunYouScore"), System.Globalization.CultureInfo.InvariantCulture);
+        Commands.Run("touch EndEventMulti/ExitButton");
+        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Multiplayer", 600));
+        Engine.RunSeconds(1f);
+        return mark;
     }
 
     static void AssertSlate(string slate, string state, string nextEvent, string button)
@@ -193,5 +255,72 @@ public class MultiplayerTests
         Engine.RunSeconds(1f);
         Assert.Null(Online(played.objectId).ownerId);
         Assert.Empty(App.Instance.GetUser().availibleChallenges);
+    }
+
+    [Fact]
+    public void AQuickMatchWithNoOpenChallengePlaysANewOneThatAnotherPlayersQuickMatchTakes()
+    {
+        RetroOlimpicUser owner = Enter(NewName());
+        string ownerData = Application.persistentDataPath;
+        List<ChallengeData> held = Hold("held by " + owner.username);
+        try
+        {
+            QuickMatch("NoRandomMatchFoundPopUp");
+            Assert.Null(App.Instance.game.GetCurrentChallenge());
+            float mark = PlayRace();
+            AssertSlate("Challenge1", "Looking for a player...", "100 m Race", "ButtonWaiting");
+            string id = Assert.Single(owner.availibleChallenges).Key;
+            ChallengeData open = Online(id);
+            Assert.Equal(owner.objectId, open.ownerId);
+            Assert.Null(open.challengedPlayer);
+            Assert.Equal(mark, open.ownerSports["event100meterRace"].record, 2f);
+
+            RetroOlimpicUser taker = Enter(NewName());
+            QuickMatch("LookingAGamePopUp");
+            Assert.Equal(id, App.Instance.game.GetCurrentChallenge().objectId);
+            Assert.Equal(id, Blackboard.Instance.gameState.reservedChallengeId);
+            Assert.Equal(taker.username, Online(id).reservedUserId);
+            mark = PlayRace();
+            AssertSlate("Challenge1", "Opponent's turn", "Long Jump", "ButtonWaiting");
+            ChallengeData taken = Online(id);
+            Assert.Equal(taker.objectId, taken.challengedPlayer.objectId);
+            Assert.Equal(mark, taken.challengedPlayerSports["event100meterRace"].record, 2f);
+            Assert.Equal(Game.ChallengeState.OWNER_PLAYS, taken.challengeState);
+            Assert.False(taken.IsReserved());
+        }
+        finally
+        {
+            Reserve(held, String.Empty);
+        }
+        Enter(null, ownerData);
+        AssertSlate("Challenge1", "Your turn", "Long Jump", "ButtonReady");
+    }
+
+    [Fact]
+    public void AChallengeToAFriendIsPlayedAndReachesTheFriend()
+    {
+        RetroOlimpicUser friend = Enter(NewName());
+        string friendData = Application.persistentDataPath;
+        RetroOlimpicUser me = Enter(NewName());
+        string myName = me.username;
+        Commands.Run("touch PlayNewEventButton");
+        // The editor's friends list holds test slates bearing the local user's name: it is the
+        // friend's while the list is made.
+        me.username = friend.username;
+        Commands.Run("touch ButtonPlayWithFriends");
+        me.username = myName;
+        Assert.False(Shown("ButtonQuickMatch"));
+        Commands.Run("touch FriendSlate(Clone)/ButtonPlayWithFriend");
+        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "event100meterRace", 600));
+        Assert.Equal(friend.objectId, App.Instance.game.GetChallengedFriend().objectId);
+        float mark = PlayRace();
+        AssertSlate("Challenge1", "Opponent's turn", "100 m Race", "ButtonWaiting");
+        ChallengeData sent = Online(Assert.Single(me.availibleChallenges).Key);
+        Assert.Equal(friend.objectId, sent.opponentId);
+        Assert.Equal(mark, sent.ownerSports["event100meterRace"].record, 2f);
+
+        Enter(null, friendData);
+        AssertSlate("Challenge1", "Your turn", "100 m Race", "ButtonReady");
+        Assert.True(Shown("Challenge1/IsNew"));
     }
 }
