@@ -235,9 +235,9 @@ public abstract class SportEvent : SceneWithHud
 	/// <param name="_mark">Score of the event.</param>
 	public bool GameOver(float _mark)
 	{
-		// True when the mark fails to beat the qualify mark for this sport, which ends a
-		// championship run.
-		bool _resul = (!(App.Instance.game.IsBestRecord(sportType, App.Instance.game.GetQualifyMarks(sportType), _mark, true)));
+		// True when there is no mark (every try a fault) or it fails to beat the qualify mark for
+		// this sport, which ends a championship run.
+		bool _resul = _mark <= 0 || (!(App.Instance.game.IsBestRecord(sportType, App.Instance.game.GetQualifyMarks(sportType), _mark, true)));
 		
 		return _resul;
 	}

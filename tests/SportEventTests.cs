@@ -158,4 +158,142 @@ public class SportEventTests
         Assert.Equal(mark, user.GetBestRecord((Game.SportType)Enum.Parse(typeof(Game.SportType), sport)), 2f);
         Assert.Equal(shown, GameHost.Text(sport + "/YourRecord"));
     }
+
+    [Fact]
+    public void ThreeFalseStartsGiveNoMarkAndEndTheChampionship()
+    {
+        RetroOlimpicUser user = Begin("event100meterRace", true);
+        for (int start = 1; start <= 3; start++)
+        {
+            // A tap between "ready" and the gun; after a false start the runners line up again.
+            Run(start == 1 ? "wait 4" : "wait 5.9", "touch ButtonA");
+            Assert.Equal("Fault", GameHost.Text("Try" + start));
+        }
+        Run("wait 3");
+        Assert.Equal("0.00", GameHost.Text("EventScore"));
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Coin"));
+        Assert.Equal("--", GameHost.Text("EndEventSingle/PersonalRecordScore"));
+        Assert.False(Shown("NextButton"));
+        Run("touch EndEventSingle/ExitButton", "wait 1");
+        Assert.Equal("ChampionshipFinish", Application.loadedLevelName);
+        Assert.True(Shown("GameOverTitle"));
+        Assert.Equal(0f, user.GetBestRecord(Game.SportType.event100meterRace));
+    }
+
+    [Theory]
+    // Overstep: the jumper runs on past the board without taking off.
+    [InlineData("eventLongJump", "tap ButtonA,ButtonB 60 0.125", "wait 0")]
+    // The throw starts so late in the zone that the thrower's run carries past the foul line.
+    [InlineData("eventJavelinThrow", "tap ButtonA,ButtonB 47 0.125", "hold ButtonC 0.6")]
+    public void PastTheBoardOrTheFoulLineTheTryIsAFault(string sport, string run, string action)
+    {
+        Begin(sport);
+        Run("wait 2.2", run, action, "wait 1");
+        Assert.Equal("Fault", GameHost.Text("Try1"));
+        Assert.Equal("--", GameHost.Text("Try2"));
+        // The next try runs as the first.
+        Play[sport]();
+        Assert.InRange(Mark("EventScore"), 6f, 80f);
+    }
+
+    [Fact]
+    public void HurdlesNotJumpedAreKnockedOverAndTheStumblesCostTheMedal()
+    {
+        Begin("event110meterHurdles");
+        Assert.Equal(10, Hurdles(false));
+        Assert.InRange(Mark("EventScore"), 17.5f, 30f);
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Coin"));
+    }
+
+    [Fact]
+    public void AMissedBreathSlowsTheSwimmerUntilCTakesIt()
+    {
+        Begin("event100meterSwim");
+        // The breath falls due 3 to 4.5 s after the dive; C is not touched.
+        Run("wait 4.1", "tap ButtonA,ButtonB 48 0.125");
+        Assert.Equal(Prota.State._1_SwimmingDrown, Athlete.state);
+        Assert.True(Shown("Bubble"));
+        float x = Athlete.transform.position.x;
+        Run("tap ButtonA,ButtonB 8 0.125");
+        float drowning = Athlete.transform.position.x - x;
+        Run("touch ButtonC", "wait 0.1");
+        Assert.Equal(Prota.State._1_Swimming, Athlete.state);
+        Assert.False(Shown("Bubble"));
+        x = Athlete.transform.position.x;
+        Run("tap ButtonA,ButtonB 8 0.125");
+        Assert.True(Athlete.transform.position.x - x > 4 * drowning);
+    }
+
+    [Fact]
+    public void ALiftLetDropIsAFault()
+    {
+        Begin("eventWeightLifting");
+        Run("wait 0.5", "touch ConfirmWeightButton", "wait 0.5", "tap ButtonA,ButtonB 4 0.125", "wait 6");
+        Assert.Equal("Fault", GameHost.Text("Try1"));
+        Assert.Equal(Prota.State._6_WL_LiftingFault, Athlete.state);
+        Run("wait 4");
+        Assert.True(Shown("ConfirmWeightButton"));
+    }
+
+    [Fact]
+    public void PauseMenuStopsTheEventThenContinuesRetriesAndExits()
+    {
+        Begin("event100meterRace");
+        Run("wait 5.1", "tap ButtonA,ButtonB 8 0.125", "touch PauseButton");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(Shown("PauseMenu/RetryButton"));
+        float x = Athlete.transform.position.x;
+        string clock = GameHost.Text("Clock/Text");
+        Run("tap ButtonA,ButtonB 8 0.125", "wait 1");
+        Assert.Equal(x, Athlete.transform.position.x);
+        Assert.Equal(clock, GameHost.Text("Clock/Text"));
+        Run("touch ContinueButton", "tap ButtonA,ButtonB 8 0.125");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(Shown("PauseMenu"));
+        Assert.True(Athlete.transform.position.x > x);
+
+        Run("touch PauseButton", "touch RetryButton", "wait 0.5");
+        Assert.Equal("event100meterRace", Application.loadedLevelName);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(Shown("Tutorial"));
+        Run("touch Tutorial", "wait 0.5", "touch StartButton", "touch PauseButton", "touch PauseMenu/ExitButton", "wait 0.1");
+        Assert.Equal("SingleEventMenu", Application.loadedLevelName);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void ChampionshipRunsFromTheMainMenuThroughTheSixEventsToItsResults()
+    {
+        Begin("event100meterRace", true);
+        string[] order = { "event100meterRace", "eventLongJump", "event110meterHurdles", "eventJavelinThrow", "event100meterSwim", "eventWeightLifting" };
+        foreach (string sport in order)
+        {
+            if (sport != order[0])
+            {
+                Assert.Equal(sport, Application.loadedLevelName);
+                Run("wait 1", "touch Tutorial", "wait 0.5", "touch StartButton");
+            }
+            Play[sport]();
+            Assert.True(Shown("NextButton"));
+            Run("touch NextButton", "wait 0.1");
+        }
+        Assert.Equal("ChampionshipFinish", Application.loadedLevelName);
+        Run("wait 4");
+        Assert.True(Shown("WinnerTitle"));
+        // Five bronzes and a silver: the bronze medal of the championship and its 10 coins.
+        Assert.NotNull(GameObject.Find("BronzeMedal").GetComponent<exSpriteAnimation>().GetCurrentAnimation());
+        Assert.Equal(10, GameObject.FindGameObjectsWithTag("Coin").Length);
+    }
+
+    [Fact]
+    public void AMarkUnderTheQualifyingMarkEndsTheChampionship()
+    {
+        Begin("event100meterRace", true);
+        Run("wait 5.1", "tap ButtonA,ButtonB 100 0.25", "wait 8");
+        Assert.InRange(Mark("EventScore"), 14.51f, 30f);
+        Assert.False(Shown("NextButton"));
+        Run("touch EndEventSingle/ExitButton", "wait 1");
+        Assert.Equal("ChampionshipFinish", Application.loadedLevelName);
+        Assert.True(Shown("GameOverTitle"));
+    }
 }
