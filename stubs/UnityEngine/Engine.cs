@@ -31,8 +31,8 @@ namespace UnityEngine
         public static bool QuitRequested { get; internal set; }
 
         // stand-in's own: host API
-        /// <summary>Destroys every object (no messages), forgets scenes, prefabs and SceneLoaded handlers, time
-        /// and input back to 0.</summary>
+        /// <summary>Destroys every object (no messages), scriptable objects too (singletons kept in them start
+        /// afresh, as in a new run), forgets scenes, prefabs and SceneLoaded handlers, time and input back to 0.</summary>
         public static void Reset()
         {
             foreach (GameObject go in objects)
@@ -41,6 +41,8 @@ namespace UnityEngine
                 foreach (Component c in go.components) c.destroyed = true;
             }
             objects.Clear();
+            foreach (ScriptableObject so in ScriptableObject.made) so.destroyed = true;
+            ScriptableObject.made.Clear();
             behaviours.Clear();
             pendingWake.Clear();
             pendingDestroy.Clear();
