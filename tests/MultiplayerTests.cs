@@ -190,6 +190,8 @@ public class MultiplayerTests
         Assert.Equal("eventLongJump", Application.loadedLevelName);
         Assert.Equal(mine.objectId, App.Instance.game.GetCurrentChallenge().objectId);
         Assert.Equal(Game.SportType.eventLongJump, App.Instance.game.GetCurrentChallenge().currentSport);
+        // No one else's quick match is to take it.
+        GameHost.Run(new ParseObject<ChallengeData>().Delete(open.objectId));
     }
 
     [Fact]
