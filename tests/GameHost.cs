@@ -35,6 +35,12 @@ static class GameHost
         return App.Instance.GetUser();
     }
 
+    /// <summary>A user name of its own for a test, as the backend is shared.</summary>
+    public static string NewName() { return "t" + Path.GetRandomFileName().Replace(".", ""); }
+
+    /// <summary>Whether the named object is active.</summary>
+    public static bool Shown(string name) { return GameObject.Find(name) != null; }
+
     /// <summary>The text of the named active object.</summary>
     public static string Text(string name)
     {

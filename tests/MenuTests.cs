@@ -1,14 +1,13 @@
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static GameHost;
 
 /// <summary>
 /// The menu scenes as the host builds them, played with the host's commands.
 /// </summary>
 public class MenuTests
 {
-    static bool Shown(string name) { return GameObject.Find(name) != null; }
-
     [Fact]
     public void FirstStartCreatesTheProfileAndTheSavedStateAndTheNextStartLoadsThem()
     {

@@ -5,6 +5,7 @@ using System.Net.Http;
 using System.Text;
 using UnityEngine;
 using Xunit;
+using static GameHost;
 
 /// <summary>
 /// The Multiplayer scene as the host builds it, against the running backend, played with the host's
@@ -15,10 +16,6 @@ public class MultiplayerTests
 {
     static readonly float[] Gold = { 9.8f, 8.6f, 12.4f, 91f, 22f, 820f };
     static readonly float[] Worse = { 11f, 7f, 15f, 70f, 26f, 600f };
-
-    static string NewName() { return "m" + Path.GetRandomFileName().Replace(".", ""); }
-
-    static bool Shown(string name) { return GameObject.Find(name) != null; }
 
     /// <summary>
     /// Starts the game online and enters the scene, which logs the local user in (signing it up the

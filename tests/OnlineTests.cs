@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static GameHost;
 
 /// <summary>
 /// The game's online parts against the running backend. Each test makes its own users and data:
@@ -26,8 +27,6 @@ public class OnlineTests
         Engine.Frames(10);
         return loggedIn;
     }
-
-    static string NewName() { return "t" + Path.GetRandomFileName().Replace(".", ""); }
 
     static T Get<T>(string objectId) where T : ParseBaseModel
     {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 using Xunit;
+using static GameHost;
 
 /// <summary>
 /// The six sport events as the host builds them, played from the menus with the host's commands: A and B
@@ -17,8 +18,6 @@ public class SportEventTests
             Commands.Run(line);
         }
     }
-
-    static bool Shown(string name) { return GameObject.Find(name) != null; }
 
     static float Mark(string name) { return float.Parse(GameHost.Text(name), CultureInfo.InvariantCulture); }
 
