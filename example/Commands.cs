@@ -2,6 +2,7 @@
 //   touch NAME                        a finger down on the named active object for one frame, up the next
 //   tap NAME[,NAME2] COUNT EVERY      COUNT touches, one every EVERY seconds, alternating between the names
 //   hold NAME SECONDS                 a finger down on the object for SECONDS, then up
+//   drag NAME DX DY SECONDS           a finger down on the object, moved by DX, DY screen pixels over SECONDS, then up
 //   wait SECONDS                      runs the game for SECONDS
 //   load SCENE                        loads the scene now
 //   show                              prints each active text with its object's name
@@ -41,6 +42,9 @@ public static class Commands
 				break;
 			case "hold":
 				Hold(words[1], Seconds(words[2]));
+				break;
+			case "drag":
+				Drag(words[1], float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture), Seconds(words[4]));
 				break;
 			case "wait":
 				Engine.RunSeconds(Seconds(words[1]));
@@ -161,6 +165,32 @@ public static class Commands
 		Engine.SetTouches(new Touch(0, point.Value, TouchPhase.Stationary));
 		Engine.RunSeconds(seconds);
 		Engine.SetTouches(new Touch(0, point.Value, TouchPhase.Ended));
+		Engine.Frame();
+		Engine.SetTouches();
+	}
+
+	/// <summary>
+	/// A finger down on the object, moved a step each frame by (dx, dy) screen pixels in all over
+	/// `seconds`, then lifted where it ends.
+	/// </summary>
+	public static void Drag(string name, float dx, float dy, float seconds)
+	{
+		Vector2? start = ScreenPoint(name);
+		if (start == null)
+		{
+			return;
+		}
+		int frames = Math.Max(1, (int)Math.Round(seconds * 60f));
+		Vector2 point = start.Value;
+		Engine.SetTouches(new Touch(0, point, TouchPhase.Began));
+		Engine.Frame();
+		for (int i = 1; i <= frames; i++)
+		{
+			point = new Vector2(start.Value.x + dx * i / frames, start.Value.y + dy * i / frames);
+			Engine.SetTouches(new Touch(0, point, TouchPhase.Moved));
+			Engine.Frame();
+		}
+		Engine.SetTouches(new Touch(0, point, TouchPhase.Ended));
 		Engine.Frame();
 		Engine.SetTouches();
 	}

@@ -2,8 +2,9 @@
 // (the athlete, the starter, the HUD_event camera with the pads, scoreboard, power bar, tutorial, pause
 // menu, start and end screens, the challenges manager) and each event adds its own parts and lines, then
 // the controller, last. The world runs along x from 0 with the athlete on the ground (y = 0); the HUD lies
-// far below it, seen by its own camera, one unit a pixel. The lines are placed so that a steady rhythm of
-// taps (A and B in turn, one every 0.125 s) gives each event a mark within its medal range.
+// far below it, seen by its own camera, one unit a pixel, its controls above the bottom 80 pixels where the
+// house banner shows. The lines are placed so that a steady rhythm of taps (A and B in turn, one every
+// 0.125 s) gives each event a mark within its medal range.
 using UnityEngine;
 
 public static partial class Host
@@ -327,7 +328,7 @@ public static partial class Host
 
 		exSprite Pad(string name, float x)
 		{
-			exSprite pad = Build.Sprite(hud, name, x, -240f);
+			exSprite pad = Build.Sprite(hud, name, x, -170f);
 			Build.Box(pad.gameObject, 160f, 120f);
 			return pad;
 		}
@@ -364,7 +365,7 @@ public static partial class Host
 		{
 			T screen = Build.Node<T>(hud, name);
 			Transform t = screen.transform;
-			screen.startEventButton = Build.MeshButton(t, "StartButton", 0f, -220f, 240f, 80f);
+			screen.startEventButton = Build.MeshButton(t, "StartButton", 0f, -190f, 240f, 80f);
 			screen.medals = Build.Medals(t, "Medals", 0f, 80f);
 			Build.LocalizedText(t, "EventName", 0f, 200f, sport.ToString());
 			foreach (string child in new string[] { "PersonalRecordScore", "QualifyScore", "WorldRecordScore" })
@@ -380,8 +381,8 @@ public static partial class Host
 			Transform t = screen.transform;
 			screen.medals = Build.Medals(t, "Medals", 0f, 80f);
 			screen.coinsText = Build.Text(t, "Coins", 380f, 260f);
-			screen.exitButton = Build.MeshButton(t, "ExitButton", -150f, -220f, 240f, 80f);
-			screen.nextButton = Build.MeshButton(t, "NextButton", 150f, -220f, 240f, 80f);
+			screen.exitButton = Build.MeshButton(t, "ExitButton", -150f, -190f, 240f, 80f);
+			screen.nextButton = Build.MeshButton(t, "NextButton", 150f, -190f, 240f, 80f);
 			screen.newPersonalRecordSound = new AudioClip("personal record");
 			screen.newWorldRecordSound = new AudioClip("world record");
 			Build.LocalizedText(t, "EventName", 0f, 200f, sport.ToString());
@@ -401,8 +402,8 @@ public static partial class Host
 			screen.medals = Build.Medals(t, "Medals", 0f, 80f);
 			screen.coinsText = Build.Text(Build.Node(t, "CoinsTray", 380f, 260f).transform, "Coins");
 			screen.retryCoinsText = Build.Text(Build.Node(t, "RetryPrice", 150f, -160f).transform, "RetryCoins");
-			screen.exitButton = Build.MeshButton(t, "ExitButton", -150f, -220f, 240f, 80f);
-			screen.retryButton = Build.MeshButton(t, "RetryButton", 150f, -220f, 240f, 80f);
+			screen.exitButton = Build.MeshButton(t, "ExitButton", -150f, -190f, 240f, 80f);
+			screen.retryButton = Build.MeshButton(t, "RetryButton", 150f, -190f, 240f, 80f);
 			screen.newPersonalRecordSound = new AudioClip("personal record");
 			screen.newWorldRecordSound = new AudioClip("world record");
 			Build.LocalizedText(t, "EventName", 0f, 200f, sport.ToString());

@@ -235,6 +235,34 @@ public class SportEventTests
     }
 
     [Fact]
+    public void TapsOnThePadsLeaveTheHouseBannerBelowThemUntouched()
+    {
+        Begin("event100meterRace");
+        List<string> log = new List<string>();
+        Action<string> print = Engine.Log;
+        Engine.Log = log.Add;
+        try
+        {
+            Run("wait 5.1", "tap ButtonA,ButtonB,ButtonC 30 0.14", "touch InternalBannerAndroid");
+        }
+        finally
+        {
+            Engine.Log = print;
+        }
+        Assert.Equal(new[] { "OpenURL http://127.0.0.1/" }, log.FindAll(line => line.StartsWith("OpenURL")));
+    }
+
+    [Fact]
+    public void DraggingTheWeightBarsAnchorRightPicksAHeavierWeightKeptAsTheLastUsed()
+    {
+        RetroOlimpicUser user = Begin("eventWeightLifting");
+        Run("wait 0.5", "drag WeightSelector/WeightBar/Anchor 120 0 0.5", "touch ConfirmWeightButton", "wait 0.5");
+        float weight = Mark("WeightIndicator/Text");
+        Assert.True(weight > Pesas.MIN_WEIGHT, "weight " + weight);
+        Assert.Equal(weight, user.lastUsedWeight);
+    }
+
+    [Fact]
     public void PauseMenuStopsTheEventThenContinuesRetriesAndExits()
     {
         Begin("event100meterRace");
