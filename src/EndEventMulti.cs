@@ -33,8 +33,8 @@ public class EndEventMulti : MonoBehaviour
         retryButton.onTouch += RetryEvent;
         exitButton.onTouch += ExitEvent;
 
-        // World record fetch starts on enable, so OnWorldRecordUpdated may fire before Launch has
-        // set mySportType.
+        // World record fetch starts on enable; its answer may come before Launch has set
+        // mySportType, so LaunchCoroutine also shows the record already held.
         StartCoroutine(App.Instance.game.InitializeWorldRecords());
 
     }
@@ -275,6 +275,7 @@ public class EndEventMulti : MonoBehaviour
 
             // SECTION WORLD RECORD ------------------------------
             transform.FindChild("WorldRecordScore").GetComponent<exSpriteFont>().text = "--";
+            OnWorldRecordUpdated(App.Instance.game.worldRecords);
 
             medals.SetMedal(App.Instance.game.GetSportMedal(_newOwnerScore, _sportType));
         }

@@ -106,12 +106,15 @@ public class MultiplayerTests
         Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "event100meterRace", 600));
     }
 
+    /// <summary>The race, tapped from its start board to its end screen.</summary>
+    static readonly string[] RaceToItsEndScreen = { "wait 1", "touch Tutorial", "wait 0.5", "touch StartEventMulti/StartButton", "wait 5.1", "tap ButtonA,ButtonB 120 0.125", "wait 5" };
+
     /// <summary>
     /// The race, tapped from its start board to its end screen, and back to the challenge list.
     /// </summary>
     static float PlayRace()
     {
-        foreach (string line in new[] { "wait 1", "touch Tutorial", "wait 0.5", "touch StartEventMulti/StartButton", "wait 5.1", "tap ButtonA,ButtonB 120 0.125", "wait 5" })
+        foreach (string line in RaceToItsEndScreen)
         {
             Commands.Run(line);
         }
@@ -189,6 +192,28 @@ public class MultiplayerTests
         Assert.Equal(Game.SportType.eventLongJump, App.Instance.game.GetCurrentChallenge().currentSport);
         // No one else's quick match is to take it.
         GameHost.Run(new ParseObject<ChallengeData>().Delete(open.objectId));
+    }
+
+    [Fact]
+    public void AnOnlineEventsEndScreenShowsTheWorldRecordTheBackendHolds()
+    {
+        RetroOlimpicUser other = Opponent(Enter(NewName()));
+        RetroOlimpicUser me = Enter(NewName());
+        Game game = App.Instance.game;
+        Game.SportType race = Game.SportType.event100meterRace;
+        // A record that the race's taps do not beat, kept unless the backend holds a better one.
+        GameHost.Run(game.InitializeWorldRecords());
+        game.AddIfBestRecord(9f, race);
+        Assert.True(Engine.RunUntil(() => game.worldRecords.ContainsKey(race) && game.worldRecords[race].record <= 9f, 600));
+        Save(other, Opponent(me), 1, 0, Game.ChallengeState.CHALLENGED_PLAYER_PLAYS);
+        Commands.Run("load Multiplayer");
+        Engine.RunSeconds(1f);
+        Commands.Run("touch Challenge1/StateButton");
+        foreach (string line in RaceToItsEndScreen)
+        {
+            Commands.Run(line);
+        }
+        Assert.Equal(Game.FormatMark(game.worldRecords[race].record, race), GameHost.Text("EndEventMulti/WorldRecordScore"));
     }
 
     [Fact]
