@@ -3,16 +3,19 @@
 # (server.js) and a private PostgreSQL cluster, both on 127.0.0.1 only.
 # Usage: backend.sh start|stop|status
 # Settings (environment): PARSE_PORT (1337), PARSE_MOUNT (/parse), PARSE_PG_PORT (54329),
-# PARSE_DATA (./data: cluster, logs, pid file); server.js also reads PARSE_APP_ID, PARSE_REST_KEY, PARSE_MASTER_KEY.
+# PARSE_DATA (./data: cluster, logs, pid file; as root, where PostgreSQL runs as the postgres user, that user's
+# home/athletics-parse, as the checkout may lie where it cannot go); server.js also reads PARSE_APP_ID,
+# PARSE_REST_KEY, PARSE_MASTER_KEY.
 set -euo pipefail
 cd "$(dirname "$0")"
 export PARSE_PORT="${PARSE_PORT:-1337}" PARSE_MOUNT="${PARSE_MOUNT:-/parse}" PARSE_PG_PORT="${PARSE_PG_PORT:-54329}"
-DATA="$(mkdir -p "${PARSE_DATA:-data}" && cd "${PARSE_DATA:-data}" && pwd)"
+if [ "$(id -u)" = 0 ]; then DEFAULT_DATA="$(getent passwd postgres | cut -d: -f6)/athletics-parse"; else DEFAULT_DATA=data; fi
+DATA="$(mkdir -p "${PARSE_DATA:-$DEFAULT_DATA}" && cd "${PARSE_DATA:-$DEFAULT_DATA}" && pwd)"
 PG="$DATA/pg"
 PGBIN="$(ls -d /usr/lib/postgresql/*/bin | sort -V | tail -n 1)"
 HEALTH="http://127.0.0.1:$PARSE_PORT$PARSE_MOUNT/health"
 
-as_pg() { if [ "$(id -u)" = 0 ]; then runuser -u postgres -- "$@"; else "$@"; fi; }
+as_pg() { if [ "$(id -u)" = 0 ]; then (cd / && runuser -u postgres -- "$@"); else "$@"; fi; }
 healthy() { curl -fsS --max-time 2 "$HEALTH" 2>/dev/null | grep -q '"status":"ok"'; }
 port_open() { (exec 3<>"/dev/tcp/127.0.0.1/$PARSE_PORT") 2>/dev/null; }
 pg_running() { [ -f "$PG/PG_VERSION" ] && as_pg "$PGBIN/pg_ctl" -D "$PG" status >/dev/null 2>&1; }
