@@ -32,7 +32,8 @@ public static partial class Host
 			delete.noButton = Build.SpriteButton(delete.transform, "ButtonDeleteNo", 60f, -20f, 64f, 32f);
 			delete.gameObject.SetActiveRecursively(false);
 
-			// The slates and the play button go under the list's root; its box lies behind them, above the house banner.
+			// The slates and the play button go under the list's root; its box lies behind them, above the house
+			// banner.
 			ScrollList list = ScrollList(root, "ChallengesList", camera, 0f, -5f, 420f, 230f);
 			MeshButton play = Build.MeshButton(root, "PlayNewEventButton", 0f, 90f, 300f, 48f);
 			ChallengeSlate slate = ChallengeSlate(root, delete);

@@ -401,7 +401,7 @@ public static partial class Host
 			Transform t = screen.transform;
 			screen.medals = Build.Medals(t, "Medals", 0f, 80f);
 			screen.coinsText = Build.Text(Build.Node(t, "CoinsTray", 380f, 260f).transform, "Coins");
-			screen.retryCoinsText = Build.Text(Build.Node(t, "RetryPrice", 150f, -160f).transform, "RetryCoins");
+			screen.retryCoinsText = Build.Text(Build.Node(t, "RetryPrice", 150f, -130f).transform, "RetryCoins");
 			screen.exitButton = Build.MeshButton(t, "ExitButton", -150f, -190f, 240f, 80f);
 			screen.retryButton = Build.MeshButton(t, "RetryButton", 150f, -190f, 240f, 80f);
 			screen.newPersonalRecordSound = new AudioClip("personal record");
