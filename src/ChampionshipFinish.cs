@@ -273,8 +273,10 @@ public class ChampionshipFinish : MonoBehaviour {
             }
             counter++;
         }
-        if(medals.gameObject.active) {
-            // The last argument turns off the medal reward when only reviewing old results.
+        // Only the local player's rows give the final medal: they are the winner's when the local
+        // player won and the loser's when not. The last argument turns off the medal reward when
+        // only reviewing old results.
+        if(medals.gameObject.active && (_exampleResults == winnerEventResultExample) == _winner) {
             medals.SetFinalMedal(bronzeMedalsCounter, silverMedalsCounter, goldMedalsCounter, _winner, !reviewingResults);
         }
         _exampleResults.SetActiveRecursively(false);

@@ -236,6 +236,9 @@ public class MultiplayerTests
         Assert.Equal("Olga", GameHost.Text("LooserName"));
         Assert.Equal(finished.GetAccumulatedScore(me).ToString(), GameHost.Text("WinnerScore"));
         Assert.Equal(finished.GetAccumulatedScore(other).ToString(), GameHost.Text("LooserScore"));
+        // The final medal is the user's six golds' alone, not also the opponent's.
+        Assert.NotNull(GameObject.Find("GoldMedal").GetComponent<exSpriteAnimation>().GetCurrentAnimation());
+        Assert.Null(GameObject.Find("BronzeMedal").GetComponent<exSpriteAnimation>().GetCurrentAnimation());
         // Reviewing old results earns no coins.
         Assert.Empty(GameObject.FindGameObjectsWithTag("Coin"));
         Commands.Run("touch ButtonExit");
