@@ -43,6 +43,12 @@ public class EndEventMulti : MonoBehaviour
     {
         exitButton.onTouch -= ExitEvent;
         retryButton.onTouch -= RetryEvent;
+        App.Instance.game.OnWorldRecordBeat -= OnWorldRecordBeat;
+        App.Instance.game.OnWorldRecordsUpdate -= OnWorldRecordUpdated;
+        if (App.Instance.GetUser() != null)
+        {
+            App.Instance.GetUser().OnCoinsAdded -= CoinsAdded;
+        }
     }
 
     public void Launch(ChallengeData _challenge, Game.SportType _sportType, float _newScore)
@@ -66,7 +72,9 @@ public class EndEventMulti : MonoBehaviour
 
         if (user != null)
         {
-            // Removed again in Unsuscribe; leaving any other way keeps this handler on the user.
+            // Removed again in Unsuscribe or when the screen goes; a second launch does not add it
+            // twice.
+            user.OnCoinsAdded -= CoinsAdded;
             user.OnCoinsAdded += CoinsAdded;
             coinsText.text = user.coins.ToString();
         }
@@ -296,8 +304,7 @@ public class EndEventMulti : MonoBehaviour
     {
         Debug.Log("WORLD RECORD BEATTEN");
 
-        // Plays the personal-record clip, not newWorldRecordSound.
-        SoundManager.Instance.Play2DSound(newPersonalRecordSound);
+        SoundManager.Instance.Play2DSound(newWorldRecordSound);
 
         GameObject personalRecordText = transform.FindChild("WorldRecordScore").gameObject;
         personalRecordText.GetComponent<exSpriteFont>().text = Game.FormatMark(_newWorldRecord.record, mySportType);
@@ -354,6 +361,12 @@ public class EndEventMulti : MonoBehaviour
                     sportEvent.challengesManager.RetryChallenge(App.Instance.game.GetCurrentChallenge());
                     Application.LoadLevel(mySportType.ToString());
                 }
+            }
+            else
+            {
+                // Outside the championships the retry is free.
+                Unsuscribe();
+                Application.LoadLevel(mySportType.ToString());
             }
         }
         else

@@ -944,12 +944,11 @@ public class Game {
                 beatten = true;
             }
 
-            // The local cache takes the new value even when no server write happened, so later
-            // local checks compare against it.
-            if(worldRecords.ContainsKey(_newWorldRecord.sportType)) {
+            // The local cache takes the new value only when it was written to the server.
+            if(beatten && worldRecords.ContainsKey(_newWorldRecord.sportType)) {
                 worldRecords[_newWorldRecord.sportType] = _newWorldRecord;
             }
-            else {
+            else if(beatten) {
                 worldRecords.Add(_newWorldRecord.sportType, _newWorldRecord);
             }
 
@@ -1054,13 +1053,12 @@ public class Game {
     /// </summary>
     public void ToggleMusic()
     {
-        // On the first call with no cached player, this only performs the lookup and the toggle is
-        // skipped. The same applies to MusicOff and MusicLoop.
+        // The player is looked up on the first call, as in MusicOff and MusicLoop.
         if(musicSource == null)
         {
             FindMusicObject();
         }
-        else
+        if(musicSource != null)
         {
             musicSource.ToggleVolume();
         }
@@ -1075,7 +1073,7 @@ public class Game {
         {
             FindMusicObject();
         }
-        else
+        if (musicSource != null)
         {
             musicSource.MusicOff();
         }
@@ -1091,7 +1089,7 @@ public class Game {
         {
             FindMusicObject();
         }
-        else
+        if (musicSource != null)
         {
             musicSource.ConfigureLooping(_option);
         }

@@ -8,7 +8,7 @@ public class InputSpeed : MonoBehaviour {
     public GUIText guitext;
     int tapCount = 0;
 
-	private int lastClick; // 0 - left // 1 - right
+	private int lastClick = -1; // 0 - left // 1 - right; none before the first tap
 
 	private float nextTime;
     int tapsPerSecond = 0;

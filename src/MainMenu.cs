@@ -352,6 +352,8 @@ void CheckIfChampionshipStarted(){
 /// battle; this needs a logged-in user.
 /// </summary>
 void StartNewChampionship(){
+	// Until the user is loaded the button does nothing.
+	if (App.Instance.GetUser() == null) return;
 	
 	App.Instance.game.gameMode = Game.GameType.CHAMPIONSHIP;
     // Set a challenge as a fake one to prevent battle

@@ -121,7 +121,7 @@ public class Pesas : MonoBehaviour
 					this.transform.Translate(0, posInit.y-this.transform.position.y, 0);
 					soltado = false;
 				} else {
-					SoundManager.Instance.Play2DSound(moreWeightAudioClip);
+					SoundManager.Instance.Play2DSound(caidaAudioClip);
 
 					velY = (-0.3f * velY);
 					// Reflects the overshoot below the rest height back above it.

@@ -328,7 +328,7 @@ public class Prota : MonoBehaviour {
 	}
 
 	public void SetWL_LiftingC_idle() {
-		this.state = State._6_WL_LiftingB_idle;
+		this.state = State._6_WL_LiftingC_idle;
 		SetAnim(ANM_WL_LIFTING_C_IDLE, 1f);
 	}
 
@@ -637,13 +637,13 @@ public class Prota : MonoBehaviour {
 			}
 			if (timerJumpFailed.End()) {
 				// When the one-second failed-jump timer runs out, the runner snaps back to the
-				// start height. Until then the remaining height is closed by a frame-scaled share
-				// each frame.
+				// start height. Until then the remaining height is closed by a share of twice the
+				// frame time each frame, at any frame rate.
 				tr.Translate(0f, posInit.y - tr.position.y, 0f);
 				SetRunning();
 			}
 			else {
-				tr.Translate(0f, (posInit.y - tr.position.y) * (Time.deltaTime * 30f) * 2f, 0f);
+				tr.Translate(0f, (posInit.y - tr.position.y) * Time.deltaTime * 2f, 0f);
 			}
 			break;
 		case State._1_Swimming:

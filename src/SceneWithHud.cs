@@ -33,8 +33,8 @@ public abstract class SceneWithHud : MonoBehaviour {
     
 	protected virtual void OnApplicationPause(bool paused)
     {
-		// Saves on resume, not on pause, and never in the editor.
-		if(!paused && !Application.isEditor) {
+		// Saves on pause, as the system may end the app in the background, and never in the editor.
+		if(paused && !Application.isEditor) {
 			DataSerializer.Save(Blackboard.Instance.gameState);
 		}
     }

@@ -84,6 +84,11 @@ public class Scoreboard : MonoBehaviour
 		App.Instance.game.OnWorldRecordsUpdate += WorldRecordsUpdated;
 	}
 
+	private void OnDestroy()
+	{
+		App.Instance.game.OnWorldRecordsUpdate -= WorldRecordsUpdated;
+	}
+
 	private void WorldRecordsUpdated(Dictionary<Game.SportType, WorldRecordsData> _worldRecords)
 	{
 		if(_worldRecords.ContainsKey(mySportType)) {

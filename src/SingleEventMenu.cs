@@ -56,6 +56,7 @@ public class SingleEventMenu : MonoBehaviour
         }
 
         App.Instance.game.OnWorldRecordsUpdate -= WorldsRecordsUpdated;
+        App.Instance.OnPlayerInitializedEvent -= PlayerInitialized;
     }
 
     void Start()

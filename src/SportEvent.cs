@@ -435,7 +435,8 @@ public abstract class SportEvent : SceneWithHud
 		
 		InputGame.GetInstance().Hide();
 		
-		scoreBoard.gameObject.SetActiveRecursively(false);
+		if (scoreBoard != null)
+			scoreBoard.gameObject.SetActiveRecursively(false);
 		power.gameObject.SetActiveRecursively(false);
 		// Exit later sends this value on to SportEventResults.
 		lastScore = _newScore;

@@ -152,8 +152,9 @@ public class SportEvent110meterHurdles : SportEvent
 
             case State._4_Finishing:
                 SoundManager.Instance.Play2DSound(supportersGoodAudioClip[Time.frameCount % supportersGoodAudioClip.Length]);
-                // Uses the main clock's time without a null check, unlike its start and stop.
-                EndingTrie(clock.GetTime());
+                // Without the main clock the finish board's clock, started and stopped with it, gives
+                // the time.
+                EndingTrie((clock != null ? clock : clockFinish).GetTime());
                 break;
 
             //--------------------------------------------------------------
@@ -183,7 +184,7 @@ public class SportEvent110meterHurdles : SportEvent
             //--------------------------------------------------------------
 
             case State._7_Ending:
-                StartCoroutine(SetupScoreboardEnding(clock.GetTime()));
+                StartCoroutine(SetupScoreboardEnding((clock != null ? clock : clockFinish).GetTime()));
                 break;
         }
     }

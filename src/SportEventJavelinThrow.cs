@@ -330,8 +330,9 @@ public class SportEventJavelinThrow : SportEvent
 				prota.angleDeg = Mathf.Clamp(prota.angleDeg + (VEL_DEGREES * Time.deltaTime),MIN_DEGREES,MAX_DEGREES);
 				degrees.IndicatorDegreesSet (prota.angleDeg);
 				
-				// Holding until the angle reaches 80 releases the javelin at once.
-				if (prota.angleDeg >= MAX_DEGREES)
+				// Holding until the angle reaches 80 releases the javelin, once the throw
+				// animation has ended and the javelin has its launch velocity.
+				if (prota.angleDeg >= MAX_DEGREES && flying)
 				{
 					SetState(State._2_JavelineFly);
 				}

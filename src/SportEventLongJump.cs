@@ -310,9 +310,7 @@ public class SportEventLongJump : SportEvent {
                     }
 
                     if (tries <= 0) {
-                        // Unlike javelin, this passes the board amount, which equals the last
-                        // jump, not bestJumpLenght.
-                        if (GameOver(bestJump.amount)) {
+                        if (GameOver(bestJumpLenght)) {
                             print ("GAME OVER");
                         }
 
