@@ -145,7 +145,7 @@ public class App : GameBase
 				user.updatedAt = null;
 				user.objectId = null;
 				yield return StartCoroutine ( userParseLogin.CreateUser (user) );
-				yield return StartCoroutine( userSaved.Update ( user, false, user.username ) );
+				yield return StartCoroutine( userSaved.Update ( user, false, Blackboard.Instance.parseFileName ) );
 				//Failed creating user, there must be a network issue
 				if ( userParseLogin.ParseObjectContainer == null )
 				{

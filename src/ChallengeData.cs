@@ -128,7 +128,7 @@ public class ChallengeData : ParseBaseModel {
 		if(App.Instance.GetUser() != null) {
 			string myId = App.Instance.GetUser().objectId;
 
-			if(myId == ownerId && challengedPlayer != null)
+			if(myId == ownerId)
 				opponent = challengedPlayer;
 			else
 				opponent = owner;

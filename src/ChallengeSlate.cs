@@ -155,7 +155,8 @@ public class ChallengeSlate : MonoBehaviour
 
             // Checked again after the yield because another slate may have cached the same user
             // during the download.
-            if(!photos.ContainsKey(_userName)) {
+            // A failed download is not kept, so the next slate asks again.
+            if(onlinePhoto.error == null && !photos.ContainsKey(_userName)) {
                 photos.Add(_userName, currentPhoto);
             }
         }

@@ -25,7 +25,7 @@ public class DataSerializer
     private static void Save(System.Object pObject, string filePath)
     {
         // FileMode.Create truncates any existing save before the new XML is written.
-        Stream stream = File.Open(filePath, FileMode.Create);
+        using (Stream stream = File.Open(filePath, FileMode.Create))
         if (stream != null)
         {
             String xmlizedString = SerializeObject(pObject);

@@ -105,6 +105,7 @@ public class DataStore<T>{
 		// The local file is read first; the backend is asked only when no object was read or its
 		// dataVersion is below actualDataVersion, and the service is available.
 		string path = GetPath(objectId);
+		ObjectTray = default(T);
 		
 		FileInfo info = new FileInfo(path);
 		
@@ -203,7 +204,7 @@ public class DataStore<T>{
 		if(baseModel.IsStoredLocally()){
 			
 			
-			if(baseModel.localId != baseModel.objectId && String.IsNullOrEmpty(baseModel.objectId) && String.IsNullOrEmpty(fileName)){
+			if(baseModel.localId != baseModel.objectId && !String.IsNullOrEmpty(baseModel.objectId) && String.IsNullOrEmpty(fileName)){
 				
 				yield return ParseRestApi.Instance.StartCoroutine(Delete(baseModel.localId, false));
 				baseModel.localId = baseModel.objectId;
@@ -213,9 +214,9 @@ public class DataStore<T>{
 				//Normal update, only delete old file, but not online object
 				string name = string.Empty;
 				
-				// The old file is named by objectId unless an explicit file name was given.
+				// The old file is named by the object's id unless an explicit file name was given.
 				if(String.IsNullOrEmpty(fileName))
-					name = baseModel.objectId; 
+					name = baseModel.GetId();
 				else
 					name = fileName;
 				

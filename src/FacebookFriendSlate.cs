@@ -16,9 +16,8 @@ public PlayNewEventPopUp playNewEvent;
 public void Initialize(string _playerName, string _playerFacebookId, string _country){
 	playerName.setText(_playerName);
 	
-	// An index of 0 is treated as "no flag", so a country that maps to the first sprite in the
-	// atlas also hides the flag.
-	if (playerCountry.atlas.GetIndexByName(_country) > 0)
+	// A country missing from the atlas (index -1) hides the flag.
+	if (playerCountry.atlas.GetIndexByName(_country) >= 0)
 	{
 		playerCountry.SetSprite(  playerCountry.atlas, playerCountry.atlas.GetIndexByName(_country), false);
 	}else{

@@ -556,6 +556,7 @@ public class MultiplayerChallengeMenu : SceneWithHud
         // first.
         yield return null;
 
+        Exit();
         UnityEngine.Application.LoadLevel("MainMenu");
     }
 

@@ -81,8 +81,8 @@ public class NetworkStatus : MonoBehaviour {
 
     public void Update() {
         if (Application.isEditor) {
-            if (Input.GetKey(KeyCode.Escape)) {
-                // In the editor the state flips on every frame Escape is held. The next
+            if (Input.GetKeyDown(KeyCode.Escape)) {
+                // In the editor the state flips each time Escape is pressed. The next
                 // connectivity test overwrites it again.
                 networkState = !networkState;
             }
@@ -140,7 +140,11 @@ public class NetworkStatus : MonoBehaviour {
     {
         if (connectionLostEvent != null)
         {
-            StartCoroutine(connectionLostEvent());
+            // Each handler's coroutine is started, not only the last one's.
+            foreach (connectionLost handler in connectionLostEvent.GetInvocationList())
+            {
+                StartCoroutine(handler());
+            }
         }
     }
     
@@ -149,7 +153,11 @@ public class NetworkStatus : MonoBehaviour {
     {
         if (connectionRecoveredEvent != null)
         {
-            StartCoroutine(connectionRecoveredEvent());
+            // Each handler's coroutine is started, not only the last one's.
+            foreach (connectionRecovered handler in connectionRecoveredEvent.GetInvocationList())
+            {
+                StartCoroutine(handler());
+            }
         }
     }
 }

@@ -113,6 +113,10 @@ public class ParseObject<T>{
 			
 			string jsonString = Converter<T>.GetJsonFromObject(updatedObject);
 			
+			// Restored right after serializing, so a failed request leaves the object's ids.
+			model.createdAt = savedCreatedAt;
+			model.objectId = savedObjectId;
+			
 			yield return ParseRestApi.Instance.StartCoroutine(ParseRestApi.Instance.UpdateObject(typeof(T), objectId, jsonString, result, ParseRestApi.ParseService.CLASSES));
 			
 			UpdatedResponse response = result.GetUpdatedResponse();
@@ -120,8 +124,6 @@ public class ParseObject<T>{
 			if( response != null && model != null ) // when the class is not a parse object, persistig object is not possible
 			{
 				model.updatedAt = response.updatedAt;
-				model.createdAt = savedCreatedAt;
-				model.objectId = savedObjectId;
 				
 				ParseObjectContainer = updatedObject;
 			}
@@ -193,7 +195,7 @@ public class ParseObject<T>{
 			ParseObjectContainer = Converter<T>.GetObjectFromJson(result.GetJsonResult());
 			
 			if( ParseRestApi.Instance.debug )
-				DebugConsole.Log("Retrieved: "+parseObject.ToString());
+				DebugConsole.Log("Retrieved: "+parseObject);
 				
 			
 			finished = true;

@@ -46,7 +46,7 @@ public class ParseQuery<T>{
 		// class.
 		Results queryResults = Converter<Results>.GetObjectFromJson(result.GetJsonResult());
 			
-		ParseObjectsContainer = queryResults.results;
+		ParseObjectsContainer = queryResults != null ? queryResults.results : null;
 		
 		// finished is set only on success here; the user lookups below set it in every case.
 		if(ParseObjectsContainer == null){
@@ -71,11 +71,11 @@ public class ParseQuery<T>{
 		
 		Results queryResults = Converter<Results>.GetObjectFromJson(result.GetJsonResult());
 			
-		ParseObjectsContainer = queryResults.results;
+		ParseObjectsContainer = queryResults != null ? queryResults.results : null;
 		
 		finished = true;
 		
-		if(ParseObjectsContainer != null && ParseRestApi.Instance.debug)
+		if(ParseObjectsContainer != null && ParseObjectsContainer.Count > 0 && ParseRestApi.Instance.debug)
 			DebugConsole.LogError("An user with username: "+userName+" already exist! Choose a diferent user name");
 	}
 
@@ -87,11 +87,11 @@ public class ParseQuery<T>{
 		
 		Results queryResults = Converter<Results>.GetObjectFromJson(result.GetJsonResult());
 			
-		ParseObjectsContainer = queryResults.results;
+		ParseObjectsContainer = queryResults != null ? queryResults.results : null;
 		
 		finished = true;
 		
-		if(ParseObjectsContainer.Count == 0 && ParseRestApi.Instance.debug)
+		if(parseObjects != null && parseObjects.Count == 0 && ParseRestApi.Instance.debug)
 			DebugConsole.LogError("No user with facebook user name: "+ _facebookUserName+" found");
 	}
 	

@@ -122,6 +122,7 @@ public class PlayNewEventPopUp : PopUp
 	private void FriendsReceivedHandler(string error, object result) {
 		if(error != null) {
 			Debug.LogError(error);
+			lookingForFriendsPopUp.SetActiveRecursively(false);
 		}
 		else {
 			facebookGetFriendsResult = result;
@@ -176,6 +177,9 @@ public class PlayNewEventPopUp : PopUp
 	private IEnumerator FriendCoroutine(string _friendFacebookId, List<FacebookFriendSlate> _createdSlates, int total) {
 		
 		var friendsWithGame = App.Instance.GetUser().friends;
+		if(friendsWithGame == null) {
+			friendsWithGame = App.Instance.GetUser().friends = new RetroOlimpicFriends();
+		}
 		
 		if(!friendsWithGame.friends.ContainsKey(_friendFacebookId))
 		{
@@ -195,6 +199,10 @@ public class PlayNewEventPopUp : PopUp
 						friendsWithGame.friends.Add(_friendFacebookId, facebookFriend as Hashtable);
 						multiMenu.lookingFacebookFriends = true;
 						CreateFriendSlate(facebookFriend as Hashtable, _createdSlates, _friendFacebookId, total);
+						// An answer after the friend loop has ended puts the list together again.
+						if(!lookingForFriendsPopUp.active) {
+							ForceFacebookFriendsEnd();
+						}
 					}
 				});
 			}

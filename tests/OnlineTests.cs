@@ -130,6 +130,10 @@ public class OnlineTests
         Assert.Equal(Game.ChallengeState.OWNER_PLAYS, taken.challengeState);
 
         GameHost.Run(new ParseObject<ChallengeData>().Delete(received.objectId));
+        // An update of the deleted challenge fails and leaves the object its id.
+        string deletedId = received.objectId;
+        GameHost.Run(new ParseObject<ChallengeData>().Update(received, deletedId));
+        Assert.Equal(deletedId, received.objectId);
         GameHost.Run(manager.ListAvailibleChallenge(), manager);
         Assert.False(App.Instance.GetUser().availibleChallenges.ContainsKey(received.objectId));
     }

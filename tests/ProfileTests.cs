@@ -72,6 +72,22 @@ public class ProfileTests
         Engine.Frames(2);
         Assert.Equal(12, updated.ObjectTray.coins);
         Assert.Null(updated.ObjectTray.objectId);
+
+        // Stored under its own local id, an object keeps that file when updated; the same store then
+        // asked for an id with no file holds nothing.
+        RetroOlimpicUser local = new RetroOlimpicUser { coins = 3 };
+        App.Instance.StartCoroutine(updated.Store(local, false));
+        Engine.Frames(2);
+        string localId = local.localId;
+        local.coins = 4;
+        App.Instance.StartCoroutine(updated.Update(local, false));
+        Engine.Frames(5);
+        App.Instance.StartCoroutine(updated.Retrieve(localId));
+        Engine.Frames(2);
+        Assert.Equal(4, updated.ObjectTray.coins);
+        App.Instance.StartCoroutine(updated.Retrieve("none"));
+        Engine.Frames(2);
+        Assert.Null(updated.ObjectTray);
     }
 
     [Fact]
