@@ -39,9 +39,10 @@ public abstract class BravoText : MonoBehaviour
 	
 	void Awake()
 	{
-		// English is loaded first so the key can be translated here. originalText is read before
-		// translating, so it keeps the key and not the translation.
-		LocalizationManager.getInstance().LoadLanguage(SystemLanguage.English);
+		// English is loaded when no language is, so the key can be translated here. originalText is
+		// read before translating, so it keeps the key and not the translation.
+		if(!LocalizationManager.getInstance().hasLanguageLoaded())
+			LocalizationManager.getInstance().LoadLanguage(SystemLanguage.English);
 		originalText = GetText();
 		if(localizable)TranslateText();
 		SetMultiLine(multiline);		
@@ -97,7 +98,7 @@ public abstract class BravoText : MonoBehaviour
 	{
 		if(LocalizationManager.getInstance().hasLanguageLoaded())
 		{
-			LocalizationManager.getInstance().GetText(originalText, _tags, _values);
+			SetText( LocalizationManager.getInstance().GetText(originalText, _tags, _values));
 
 		}
 		else
@@ -236,7 +237,7 @@ public abstract class BravoText : MonoBehaviour
 					// The line is measured with the candidate word added. A single word wider than
 					// the box still gets its own line.
 					float wordComplexSize = GetWordLength(lastString+" "+word);
-					if(wordComplexSize > dimensions.x) 
+					if(wordComplexSize > dimensions.x && !string.IsNullOrEmpty(lastString)) 
 					{
 						returnValue += lastString+"\n";
 						lastString = word;

@@ -127,17 +127,18 @@ public class Clock : MonoBehaviour
 
     private void UpdateText(int seconds)
     {
+        bool resized = bIsResizedForLongTime;
         foreach (exSpriteFont text in clockTextFields)
         {
             // Three-digit values shrink the text by 0.15 per axis and it is restored below 100;
-            // the flag prevents applying either step twice.
-            if (seconds >= 100 && !bIsResizedForLongTime)
+            // the flag, read once for all fields, prevents applying either step twice.
+            if (seconds >= 100 && !resized)
             {
                 Vector3 scale = text.gameObject.transform.localScale;
                 text.gameObject.transform.localScale = new Vector3(scale.x - .15f, scale.y - .15f, scale.z - 0.15f);
                 bIsResizedForLongTime = true;
             }
-            else if (seconds < 100 && bIsResizedForLongTime)
+            else if (seconds < 100 && resized)
             {
                 Vector3 scale = text.gameObject.transform.localScale;
                 text.gameObject.transform.localScale = new Vector3(scale.x + .15f, scale.y + .15f, scale.z + 0.15f);

@@ -283,9 +283,9 @@ public class DataBoard : MonoBehaviour
         if (type == Type.IndicatorHand)
         {
             indicatorHandLineRenderer.SetPosition(0, tr.position);
-            // Point 1 is the hand tip on a circle of radius indicatorHandLenght around the origin,
-            // not around tr.position; 0 degrees points along +X.
-            Vector3 positionToTarget = new Vector3(Mathf.Cos(indicatorHandDegrees * Mathf.Deg2Rad) * indicatorHandLenght, Mathf.Sin(indicatorHandDegrees * Mathf.Deg2Rad) * indicatorHandLenght, 0);
+            // Point 1 is the hand tip on a circle of radius indicatorHandLenght around tr.position;
+            // 0 degrees points along +X.
+            Vector3 positionToTarget = tr.position + new Vector3(Mathf.Cos(indicatorHandDegrees * Mathf.Deg2Rad) * indicatorHandLenght, Mathf.Sin(indicatorHandDegrees * Mathf.Deg2Rad) * indicatorHandLenght, 0);
             indicatorHandLineRenderer.SetPosition(1, positionToTarget);
         }
 

@@ -138,7 +138,7 @@ public abstract class FixedText : MonoBehaviour
 				{
 					newXScale = drawableZone.x / localBounding.x;
 				}
-				if ( localBounding.y > drawableZone.y && resizeTextHeight && localBounding.y != 0 )
+				if ( localBounding.y > drawableZone.y && resizeTextHeight && localBounding.y != 0 && drawableZone.y != 0 )
 				{
 					newYScale = drawableZone.y / localBounding.y;
 				}
@@ -162,7 +162,7 @@ public abstract class FixedText : MonoBehaviour
 				{
 					float length = getWordLenghtInPixels(auxText + ' ' + word);
 					
-					if ( length > drawableZone.x ) 
+					if ( length > drawableZone.x && auxText != string.Empty ) 
 					{
 						resultText += auxText + '\n';
 						auxText = word;

@@ -58,20 +58,18 @@ public class FlagTextureChanger : MonoBehaviour {
 			} else {
 				ChangeFlag();
 			}
+		} else {
+			ChangeFlag();
 		}
 
-		// Runs in every case, so a flag chosen above is always replaced by a random one before the
-		// component removes itself.
-		ChangeFlag();
 		Destroy(this);
 	}
 
 	private void ChangeFlag(){
 		System.Array countryCodes = System.Enum.GetValues(typeof(COUNTRY_CODES));
 
-		// Range with int bounds excludes the upper bound, so Length - 2 also leaves out the entry
-		// just before UNKNOW.
-		COUNTRY_CODES _option = (COUNTRY_CODES) countryCodes.GetValue(UnityEngine.Random.Range(0, countryCodes.Length -2));
+		// Range with int bounds excludes the upper bound, so Length - 1 leaves out UNKNOW alone.
+		COUNTRY_CODES _option = (COUNTRY_CODES) countryCodes.GetValue(UnityEngine.Random.Range(0, countryCodes.Length -1));
 		ChangeFlag(_option);
 	}
 

@@ -44,6 +44,7 @@ public class InputField : UIControl {
 		if (openedKeyboard != null) {
 			openedKeyboard.active = false;
 			openedKeyboard = null;
+			opened = false;
 		}
 		if(OptionalEditButton!=null){
 			OptionalEditButton.onTouch -= HandleOptionalEditButtononTouch;
@@ -129,7 +130,7 @@ public class InputField : UIControl {
 		Debug.Log ("STOP");
 		
 		if(cancel){
-			textComponent.text = originalText;
+			Write(originalText);
 		}else{
 			// An empty result is replaced by originalText unless allowEmptyStrings is set. The
 			// listener receives the final value.

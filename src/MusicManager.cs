@@ -48,8 +48,9 @@ public class MusicManager : MonoBehaviour {
 	}
 
 	private void Update() {
-		// End of clip is detected by playback time reaching the clip length, checked each frame.
-		if (audioSource.clip != null && audioSource.time >= audioSource.clip.length) {
+		// End of clip is detected by playback time reaching the clip length, or by the source
+		// having stopped, as its time goes back to 0 at the end; checked each frame.
+		if (audioSource.clip != null && (audioSource.time >= audioSource.clip.length || !audioSource.isPlaying)) {
 			AudioClip newClip = null;
 			if (playList.Count > 1) {
 				// The picking loop retries until the clip differs from the current one. With at
@@ -133,12 +134,15 @@ public class MusicManager : MonoBehaviour {
 
 	private IEnumerator playSongCoroutine(AudioClip music, bool stopCurrent, float fadeTime) {
 		// Don't play a new song if there is one already
-		// Play a brand new song when first launching, or when stopCurrent is true
+		// Play a brand new song when first launching, or when stopCurrent is true, at the stored
+		// volume, which a stopMusic fade leaves at 0
 		if (audioSource.clip == null) {
 			audioSource.clip = music;
+			audioSource.volume = volume;
 			audioSource.Play();
 		} else if (stopCurrent) {
 			audioSource.clip = music;
+			audioSource.volume = volume;
 			audioSource.Play();
 		}
 		yield return new WaitForSeconds(0.0f);

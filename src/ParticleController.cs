@@ -82,10 +82,9 @@ public class ParticleController : MonoBehaviour {
         // but only on the first time
         // others times it reusses the objects available and check it
 
-        if (particlesSystem[_arrayIndex].instantiatedObjects.Length == 0) {
-            // The array is only allocated when empty. A serialized array shorter than
-            // numberOfObjectsToInstantiate would overflow in the loop below.
-            particlesSystem[_arrayIndex].instantiatedObjects = new GameObject[particlesSystem[_arrayIndex].numberOfObjectsToInstantiate];
+        if (particlesSystem[_arrayIndex].instantiatedObjects.Length < particlesSystem[_arrayIndex].numberOfObjectsToInstantiate) {
+            // An empty or shorter serialized array is grown, keeping the objects it holds.
+            System.Array.Resize(ref particlesSystem[_arrayIndex].instantiatedObjects, particlesSystem[_arrayIndex].numberOfObjectsToInstantiate);
         }
 
         // Any existing instances are destroyed and recreated, so no references to the old objects
@@ -166,17 +165,16 @@ public class ParticleController : MonoBehaviour {
         // Only an emptied emitter ends a cycle. Otherwise the check reschedules itself.
         if (particlesSystem != null && particlesSystem[childIndex] != null && particlesSystem[childIndex].particleSystem != null && particlesSystem[childIndex].particleSystem.particleCount <= 0) {
             if (particlesSystem[childIndex].repeatable) {
-                // The counter can go below zero, so a limited count runs the repeat while it is
-                // still 0 or more. When the limit is 0 it always repeats.
-                if (particlesSystem[childIndex].currentRepetitions >= 0 || particlesSystem[childIndex].numberOfRepetitions == 0) {
+                // A limited count runs the repeat while the counter is above 0, so it ends on 0.
+                // When the limit is 0 it always repeats.
+                if (particlesSystem[childIndex].currentRepetitions > 0 || particlesSystem[childIndex].numberOfRepetitions == 0) {
                     particlesSystem[childIndex].currentRepetitions--;
                     yield return new WaitForSeconds(particlesSystem[childIndex].timeOff);
                     StartCoroutine(ActivateChild(childIndex, false));
                 }
             }
 
-            // With a limited count the emitter is disabled only when the counter lands exactly on
-            // 0.
+            // With a limited count the emitter is disabled when the counter reaches 0.
             if (!particlesSystem[childIndex].repeatable || (particlesSystem[childIndex].repeatable && particlesSystem[childIndex].currentRepetitions == 0)) {
                 DeactivateChild(childIndex);
             }

@@ -339,9 +339,9 @@ public class ScrollList : UIControl
             float num = 1f;
             float num2 = 0f;
             // The overshoot flags are recomputed on every move, so a flag only lasts while the
-            // list is still beyond its limit.
-            upperLimitExceeded = false;
-            lowerLimitExceeded = false;
+            // list is still beyond its limit, whichever way it moves.
+            upperLimitExceeded = upperLimitExceeded && LimitReatched(scrollableElements[0].transform.position, upperLimit.position, true);
+            lowerLimitExceeded = lowerLimitExceeded && LimitReatched(scrollableElements[scrollableElements.Length - 1].transform.position, lowerLimit.position, false);
             if (UpperLimitReatched())
             {
                 UpperLimitExceeded();
@@ -359,17 +359,17 @@ public class ScrollList : UIControl
             num *= 1f - num2 / maxDistanceFromLimit;
             Vector3 vector2 = new Vector3(InputHandler.Touches[0].deltaPosition.normalized.x, InputHandler.Touches[0].deltaPosition.normalized.y, 0f);
             vector2.Scale(vector);
-            // Dragging back toward the inside moves at full speed and clears the flag, so the list
-            // never gets stuck past a limit.
+            // Dragging back toward the inside moves at full speed; the flag stays while the list is
+            // still past the limit, so a release there springs it back.
             if (upperLimitExceeded && vector2.normalized == scrollListAxis * -1f)
             {
                 scrollableRoot.transform.localPosition += a;
-                upperLimitExceeded = false;
+                upperLimitExceeded = LimitReatched(scrollableElements[0].transform.position, upperLimit.position, true);
             }
             else if (lowerLimitExceeded && vector2.normalized == scrollListAxis)
             {
                 scrollableRoot.transform.localPosition += a;
-                lowerLimitExceeded = false;
+                lowerLimitExceeded = LimitReatched(scrollableElements[scrollableElements.Length - 1].transform.position, lowerLimit.position, false);
             }
             else if (num2 < maxDistanceFromLimit)
             {
@@ -468,7 +468,7 @@ public class ScrollList : UIControl
         GameObject gameObject = scrollableElements[_elementIndex];
         scrollState = ScrollStates.SNAPPING;
         Vector3 b = snapPosition.position - gameObject.transform.position;
-        b.Scale(scrollListAxis);
+        b.Scale(new Vector3(Mathf.Abs(scrollListAxis.x), Mathf.Abs(scrollListAxis.y), Mathf.Abs(scrollListAxis.z)));
         snappedPosition = scrollableRoot.localPosition + b;
     }
 

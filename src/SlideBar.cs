@@ -122,7 +122,7 @@ public class SlideBar : MonoBehaviour
                 }
                 // Step length. A travel of 100 with values from 0 to 10 gives steps of 10 units.
                 float num2 = maxDistance / (float)minMaxDifference;
-                currentPosition = Mathf.RoundToInt(GetCurrentDistance() / num2);
+                currentPosition = Mathf.RoundToInt(GetCurrentPercentage() * maxDistance / num2);
                 float num3 = num2 * (float)(currentPosition + 1);
                 num3 = Mathf.Clamp(num3, num2, maxDistance);
                 float num4 = num2 * (float)(currentPosition - 1);

@@ -45,10 +45,15 @@ public class SpriteButton : UIControl
 				{
 					// The disabled look is looked up by name in its atlas; GetIndexByName gives -1
 					// for an unknown name, and then the frame is left unchanged.
-					int index = buttonDisable.atlas.GetIndexByName(buttonDisable.name);
+					int index = buttonDisable.atlas != null ? buttonDisable.atlas.GetIndexByName(buttonDisable.name) : -1;
 					if( index != -1 && cachedSprite) 
 					{
 						cachedSprite.SetSprite(buttonDisable.atlas, index);
+					}
+					else if (buttonDisable.atlas == null && cachedSprite)
+					{
+						// A single texture with no atlas is set as setState sets it.
+						setSpriteInfo(buttonDisable);
 					}
 				}
 			}

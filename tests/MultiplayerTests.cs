@@ -337,6 +337,19 @@ public class MultiplayerTests
         Commands.Run("touch ButtonPlayWithFriends");
         me.username = myName;
         Assert.False(Shown("ButtonQuickMatch"));
+        // Pulled down past its top, pushed back up a little while still past it, and let go, the
+        // list springs back.
+        Vector2 finger = Commands.ScreenPoint("FriendsList").Value;
+        float[] down = { 0f, -20f, -40f, -60f, -80f, -75f, -70f };
+        for (int i = 0; i <= down.Length; i++)
+        {
+            TouchPhase phase = i == 0 ? TouchPhase.Began : i < down.Length ? TouchPhase.Moved : TouchPhase.Ended;
+            Engine.SetTouches(new Touch(0, new Vector2(finger.x, finger.y + down[Math.Min(i, down.Length - 1)]), phase));
+            Engine.Frame();
+        }
+        Engine.SetTouches();
+        Engine.RunSeconds(2f);
+        Assert.InRange(GameObject.Find("FriendsListRoot").transform.localPosition.y, -1f, 1f);
         Commands.Run("touch FriendSlate(Clone)/ButtonPlayWithFriend");
         Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "event100meterRace", 600));
         Assert.Equal(friend.objectId, App.Instance.game.GetChallengedFriend().objectId);
