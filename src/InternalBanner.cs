@@ -55,7 +55,7 @@ public class InternalBanner : MonoBehaviour {
 			lastUsedBanner = 0;
 		}
 		
-		spriteBannerMaterial.material.mainTexture  = banners[ lastUsedBanner]  as Texture;
+		spriteBannerMaterial.material.mainTexture  = banners[ lastUsedBanner];
 		
 	}
 	

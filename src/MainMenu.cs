@@ -186,7 +186,7 @@ protected override void Start ()
 	SoundManager.Instance.setVolume(Blackboard.Instance.gameState.soundVolume);
 	
 	//Deactive buttons in change to
-    (coinsButton as SpriteButton).gameObject.SetActiveRecursively(false);
+    coinsButton.gameObject.SetActiveRecursively(false);
 	multiPlayer.gameObject.SetActiveRecursively(false);
 	leaderboards.gameObject.SetActiveRecursively(false);
 	
