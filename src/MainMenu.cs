@@ -313,7 +313,7 @@ void ShopPressed(DeviceInput input, GameObject _sender){
 
 void SoundButtonPressed(DeviceInput input, GameObject _sender){
 	// State 1 (off) gives volume 0; otherwise the fixed volume of 0.23 is used.
-	Blackboard.Instance.gameState.soundVolume = soundButton.currentStateIndex == 1?0:0.23f;
+	Blackboard.Instance.gameState.soundVolume = soundButton.currentStateIndex == 1?0:GameState.SOUND_VOLUME;
 	SoundManager.Instance.setVolume(Blackboard.Instance.gameState.soundVolume);
 }
 

@@ -82,7 +82,7 @@ public class PauseMenu : PopUp
     private void FxButton(DeviceInput _input, GameObject _sender)
     {
         // State 1 mutes, and any other state sets the fixed volume of 0.23.
-        Blackboard.Instance.gameState.soundVolume = fx.currentStateIndex == 1 ? 0 : 0.23f;
+        Blackboard.Instance.gameState.soundVolume = fx.currentStateIndex == 1 ? 0 : GameState.SOUND_VOLUME;
         SoundManager.Instance.setVolume(Blackboard.Instance.gameState.soundVolume);
     }
     
