@@ -63,18 +63,18 @@ public class AspectRatioHandler : MonoBehaviour
             // 0..100 units of push, e.g. 16:9 (1.778) gives (1.778-1.5)*60 = 16.7.
             float percentage = (Mathf.Clamp((float)Screen.width / (float)Screen.height, 1.5f, 2) - 1.5f) * (MAX / 5);
 
-            GameObject objToMove = GameObject.Find("ButtonA");
-            if (objToMove != null)
+            GameObject buttonA = GameObject.Find("ButtonA");
+            if (buttonA != null)
             {
                 // ButtonA and ButtonB are pushed apart, to the left and right, by the same amount
                 // on wider screens.
-                objToMove.transform.position = objToMove.transform.position + Vector3.left * (percentage);
+                buttonA.transform.position = buttonA.transform.position + Vector3.left * (percentage);
             }
 
-            GameObject objToMove2 = GameObject.Find("ButtonB");
-            if (objToMove2 != null)
+            GameObject buttonB = GameObject.Find("ButtonB");
+            if (buttonB != null)
             {
-                objToMove2.transform.position = objToMove2.transform.position + Vector3.right * (percentage);
+                buttonB.transform.position = buttonB.transform.position + Vector3.right * (percentage);
             }
 
             return;

@@ -219,9 +219,9 @@ public class ChampionshipFinish : MonoBehaviour {
             looserScore.text = 0 + string.Empty;
             looserEventResultExample.SetActiveRecursively(false);
         }
-        foreach(Object _Object in GameObject.FindSceneObjectsOfType(typeof(exSpriteAnimation))) {
-            if(_Object.name == "publicoA") {
-                (_Object as exSpriteAnimation).gameObject.active = false;
+        foreach(Object sceneAnimation in GameObject.FindSceneObjectsOfType(typeof(exSpriteAnimation))) {
+            if(sceneAnimation.name == "publicoA") {
+                (sceneAnimation as exSpriteAnimation).gameObject.active = false;
             }
         }
         confetti.gameObject.active = false;

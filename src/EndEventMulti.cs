@@ -306,10 +306,10 @@ public class EndEventMulti : MonoBehaviour
 
         SoundManager.Instance.Play2DSound(newWorldRecordSound);
 
-        GameObject personalRecordText = transform.FindChild("WorldRecordScore").gameObject;
-        personalRecordText.GetComponent<exSpriteFont>().text = Game.FormatMark(_newWorldRecord.record, mySportType);
-        iTween.ScaleTo(personalRecordText, personalRecordText.transform.localScale * 2f, 0.5f);
-        iTween.ScaleTo(personalRecordText, iTween.Hash("scale", personalRecordText.transform.localScale, "time", 0.5f, "delay", 0.5f));
+        GameObject worldRecordText = transform.FindChild("WorldRecordScore").gameObject;
+        worldRecordText.GetComponent<exSpriteFont>().text = Game.FormatMark(_newWorldRecord.record, mySportType);
+        iTween.ScaleTo(worldRecordText, worldRecordText.transform.localScale * 2f, 0.5f);
+        iTween.ScaleTo(worldRecordText, iTween.Hash("scale", worldRecordText.transform.localScale, "time", 0.5f, "delay", 0.5f));
 
         GameObject star = transform.FindChild("WorldRecordStar").gameObject;
         star.SetActiveRecursively(true);

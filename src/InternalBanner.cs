@@ -14,7 +14,7 @@ public class InternalBanner : MonoBehaviour {
 	
 	private int lastUsedBanner;
 	private MeshButton button;
-	private Renderer spriteBannerMaterial;
+	private Renderer bannerRenderer;
  	
 	void Awake () {
 		DontDestroyOnLoad(this);
@@ -25,7 +25,7 @@ public class InternalBanner : MonoBehaviour {
 		// so banner 0 is the first one linked.
 		InvokeRepeating("ChangeBanner",timeToBannerChangeInSeconds,timeToBannerChangeInSeconds);
 		
-		spriteBannerMaterial = this.renderer;
+		bannerRenderer = this.renderer;
 		
 		//For ipad
 		if (Screen.width > 960){
@@ -55,7 +55,7 @@ public class InternalBanner : MonoBehaviour {
 			lastUsedBanner = 0;
 		}
 		
-		spriteBannerMaterial.material.mainTexture  = banners[ lastUsedBanner];
+		bannerRenderer.material.mainTexture  = banners[ lastUsedBanner];
 		
 	}
 	
