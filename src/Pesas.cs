@@ -49,13 +49,13 @@ public class Pesas : MonoBehaviour
 	
 	public float GetHeightFramePhase(int _frame, int _phase)
 	{
-		float[] array = _phase == 0 ? POS_Y_PESAS_0 : _phase == 1 ? POS_Y_PESAS_1 :
+		float[] heights = _phase == 0 ? POS_Y_PESAS_0 : _phase == 1 ? POS_Y_PESAS_1 :
 			   _phase == 2 ? POS_Y_PESAS_2 : _phase == 3 ? POS_Y_PESAS_3 :
 			   _phase == 4 ? POS_Y_PESAS_4 : POS_Y_PESAS_5;
 	
 		
 		// Frames past the end of a table stay on its last height.
-		return array[Mathf.Min(_frame, array.Length - 1)];
+		return heights[Mathf.Min(_frame, heights.Length - 1)];
 	}
 	
 	public void SetWeight(float _weight)

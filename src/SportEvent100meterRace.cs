@@ -332,14 +332,14 @@ public class SportEvent100meterRace : SportEvent
 			}
 			
 			// Prota moves
-			float rootFrac = (prota.transform.position.x - start.transform.position.x) / (finish.transform.position.x - start.transform.position.x);
+			float ratio = (prota.transform.position.x - start.transform.position.x) / (finish.transform.position.x - start.transform.position.x);
 				
 			if (turboAllowed && InputGame.GetInstance().GetActionClicked()) 
 			{
 				turboAllowed = false;
 				// A turbo used in the last 20 % of the track is stronger, 1.6 instead of 1.3, and
 				// lasts 1.5 s on slot 0.
-				prota.turbo = (rootFrac > 0.8f)?1.6f:1.3f;
+				prota.turbo = (ratio > 0.8f)?1.6f:1.3f;
 				timer.Set(0, TIME_TURBO);	// Turbo time
 			}
 			else if (prota.turbo > 1 && timer.End(0)) 
@@ -352,7 +352,7 @@ public class SportEvent100meterRace : SportEvent
 				power.SetPercentage(prota.GetTapsConversion() / (InputGame.GetInstance().timeCount * 17f));
 				
 			// Arrive the finish line
-			if (rootFrac >= 1) 
+			if (ratio >= 1) 
 			{
 				prota.croshFinishLine = true;
 				prota.CamFree();

@@ -62,11 +62,11 @@ public class SportEvent110meterHurdles : SportEvent
         prota.SetPos(start.transform.position + Vector3.right * -6f, true);
         // A hurdle prefab is placed at every object tagged "Valla", copying its position and
         // rotation.
-        GameObject[] PA = GameObject.FindGameObjectsWithTag("Valla");
-        foreach (GameObject go in PA)
+        GameObject[] hurdleMarkers = GameObject.FindGameObjectsWithTag("Valla");
+        foreach (GameObject go in hurdleMarkers)
         {
-            GameObject racewallPrefb = Instantiate(prefRaceWall, go.transform.position, go.transform.rotation) as GameObject;
-            racewallPrefb.transform.parent = racewallPrefb.transform;
+            GameObject raceWall = Instantiate(prefRaceWall, go.transform.position, go.transform.rotation) as GameObject;
+            raceWall.transform.parent = raceWall.transform;
         }
 
 

@@ -256,7 +256,7 @@ public class SportEventWeightLifting : SportEvent
 		case State._6_LiftingD:
 			// Effective load grows steeply with the chosen weight, normalised so that 240 gives
 			// 240. For example, 120 gives 240 * 0.5^5.5, about 5.3.
-			float pesoA = Mathf.Pow( WeightSelector.currentWeight, POW_WEIGHT ) / Mathf.Pow( 240, POW_WEIGHT - 1.0f );
+			float effectiveLoad = Mathf.Pow( WeightSelector.currentWeight, POW_WEIGHT ) / Mathf.Pow( 240, POW_WEIGHT - 1.0f );
 			// Once confirmed, actionClicked stays set only while the button is held. Holding it
 			// stops taps from being counted, so the bar can only drain.
 			if( actionClicked )
@@ -265,11 +265,11 @@ public class SportEventWeightLifting : SportEvent
 			}
 			if( actionClicked )
 			{
-				tapsAccumulated += -DEC_WEIGHT[ phase ] * pesoA * Time.deltaTime * CONV_LIFTING_TAPS;
+				tapsAccumulated += -DEC_WEIGHT[ phase ] * effectiveLoad * Time.deltaTime * CONV_LIFTING_TAPS;
 			}
 			else
 			{
-				tapsAccumulated += ( InputGame.GetInstance().GetTapsSpeed() - DEC_WEIGHT[ phase ] * pesoA ) * Time.deltaTime * CONV_LIFTING_TAPS;
+				tapsAccumulated += ( InputGame.GetInstance().GetTapsSpeed() - DEC_WEIGHT[ phase ] * effectiveLoad ) * Time.deltaTime * CONV_LIFTING_TAPS;
 			}
 			power.SetPercentage( tapsAccumulated );
 			if( phase == 0 )
