@@ -370,8 +370,7 @@ public class Prota : MonoBehaviour {
 		if (sandSplashFX != null) {
 
 			// version 1 ------------------------
-			Quaternion MyQuaternion = Quaternion.Euler(-90, 0, 0);
-			GameObject.Instantiate(sandSplashFX, tr.position, MyQuaternion);
+			GameObject.Instantiate(sandSplashFX, tr.position, Quaternion.Euler(-90, 0, 0));
 			
 			// version 2 ------------------------
 			sandSplashV2.SetActiveRecursively(true);

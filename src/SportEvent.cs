@@ -237,9 +237,7 @@ public abstract class SportEvent : SceneWithHud
 	{
 		// True when there is no mark (every try a fault) or it fails to beat the qualify mark for
 		// this sport, which ends a championship run.
-		bool _resul = _mark <= 0 || (!(App.Instance.game.IsBestRecord(sportType, App.Instance.game.GetQualifyMarks(sportType), _mark, true)));
-		
-		return _resul;
+		return _mark <= 0 || (!(App.Instance.game.IsBestRecord(sportType, App.Instance.game.GetQualifyMarks(sportType), _mark, true)));
 	}
 	
 	/// <summary>
