@@ -536,13 +536,13 @@ public class Prota : MonoBehaviour {
 	public float GetTapsConversion() {
 		// Past the finish line the base rises from MIN_TAPS_PROTA to 4, so the runner keeps moving
 		// without any taps.
-		return InputGame.GetInstance().GetTapsSpeed() * turbo + (croshFinishLine ? 4f : MIN_TAPS_PROTA);
+		return InputGame.GetInstance().GetTapsSpeed() * turbo + (croshFinishLine ? TAPS_END_PROTA : MIN_TAPS_PROTA);
 	}
 
 	public float GetTapsConversion110Hurdles() {
 		// Hurdles take 70% of the tap rate on top of a higher base of 7.5, so the pace depends
 		// less on tapping.
-		return InputGame.GetInstance().GetTapsSpeed() * turbo * .7f + (croshFinishLine ? 4f : MIN_TAPS_PROTA_110HURDLES);
+		return InputGame.GetInstance().GetTapsSpeed() * turbo * .7f + (croshFinishLine ? TAPS_END_PROTA : MIN_TAPS_PROTA_110HURDLES);
 	}
 
 	// ------------------------------------------------------------------------

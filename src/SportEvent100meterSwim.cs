@@ -208,7 +208,7 @@ public class SportEvent100meterSwim : SportEvent
 		
 		case State._5_Results:
 
-            timer.Set(2f);
+            timer.Set(TIME_SHOW_FINISH);
             timer.Set(0, 1.5f);
             break;
 

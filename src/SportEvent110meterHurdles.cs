@@ -161,7 +161,7 @@ public class SportEvent110meterHurdles : SportEvent
 
             case State._5_Results:
 
-                timer.Set(2f);
+                timer.Set(TIME_SHOW_FINISH);
                 break;
 
             //--------------------------------------------------------------

@@ -356,7 +356,7 @@ public class SportEventJavelinThrow : SportEvent
 					{
 						// The launch velocity is recomputed every held frame from the current
 						// angle (degrees times pi/180) and the run speed times FACTOR_THROW.
-						advanceJavelin = new Vector3(Mathf.Cos(prota.angleDeg*0.017453292f),Mathf.Sin(prota.angleDeg*0.017453292f),0f); 
+						advanceJavelin = new Vector3(Mathf.Cos(prota.angleDeg*Mathf.Deg2Rad),Mathf.Sin(prota.angleDeg*Mathf.Deg2Rad),0f); 
 						advanceJavelin *= (prota.fixedSpeed*FACTOR_THROW);
 						
 						FlyJavelin();
@@ -369,8 +369,8 @@ public class SportEventJavelinThrow : SportEvent
 				// comes from the angle reached so far.
 				if (!flying)
 				{
-					advanceJavelin = new Vector3(Mathf.Cos(prota.angleDeg*0.017453292f),Mathf.Sin(prota.angleDeg*0.017453292f),0f); 
-					advanceJavelin *= (prota.fixedSpeed*0.201f);
+					advanceJavelin = new Vector3(Mathf.Cos(prota.angleDeg*Mathf.Deg2Rad),Mathf.Sin(prota.angleDeg*Mathf.Deg2Rad),0f); 
+					advanceJavelin *= (prota.fixedSpeed*FACTOR_THROW);
 
 					camExtraDisp = Vector3.zero;
 				}
