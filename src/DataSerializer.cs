@@ -98,14 +98,14 @@ public class DataSerializer
     private static string getFilePath()
     {
         // Get Project Name
-        string name = Application.dataPath;
+        string dataPath = Application.dataPath;
         // The project name is taken as the second-to-last segment of dataPath: ".../MyGame/Assets"
         // gives "MyGame". A path with fewer than two segments throws.
-        string[] s = name.Split('/');
-        string name1 = s[s.Length-2];
+        string[] folders = dataPath.Split('/');
+        string projectName = folders[folders.Length-2];
 
         // Note: can't use resource folder (read-only)
-        string filePath = Application.persistentDataPath + "/" + name1 +".sav";
+        string filePath = Application.persistentDataPath + "/" + projectName +".sav";
         return filePath;
     }
 

@@ -23,7 +23,7 @@ public class MultiplayerChallengeMenu : SceneWithHud
 
     public ChallengesManager challengesManager;
 
-    private SpriteButton singlePlayer;
+    private SpriteButton backButton;
 
     private List<GameObject> challengeSlates = new List<GameObject>();
     private Vector3 playButtonEventOriginalPosition;
@@ -43,8 +43,8 @@ public class MultiplayerChallengeMenu : SceneWithHud
         // Kept so Refresh and logout can put the button back at the top once every slate is gone.
         playButtonEventOriginalPosition = playNewEventButton.transform.localPosition;
 
-        singlePlayer = GameObject.Find("Buttonback").GetComponent<SpriteButton>();
-        singlePlayer.onTouch += ButtonBackPressed;
+        backButton = GameObject.Find("Buttonback").GetComponent<SpriteButton>();
+        backButton.onTouch += ButtonBackPressed;
         playNewEventButton.onTouch += PlayNewEventButtonEvent;
 
         refreshButton.onTouch += delegate(DeviceInput _touchInfo, GameObject _sender)
@@ -418,7 +418,7 @@ public class MultiplayerChallengeMenu : SceneWithHud
 		
 		if(!Application.isEditor)
 		{
-		    Facebook.instance.graphRequest("me", HTTPVerb.GET, delegate(string error, object obj) 
+		    Facebook.instance.graphRequest("me", HTTPVerb.GET, delegate(string error, object result) 
 			{  
 			  
 				if(error != null) 
@@ -429,7 +429,7 @@ public class MultiplayerChallengeMenu : SceneWithHud
 				{  
 					// The user's name is built from first_name plus " " plus last_name. When only
 					// last_name comes back, the name starts with a space.
-					Hashtable dict = obj as Hashtable;  
+					Hashtable dict = result as Hashtable;  
 					if (dict.ContainsKey("first_name"))
 					{
 						realName = dict["first_name"].ToString();
@@ -562,7 +562,7 @@ public class MultiplayerChallengeMenu : SceneWithHud
 
     public void Exit()
     {
-        singlePlayer.onTouch -= ButtonBackPressed;
+        backButton.onTouch -= ButtonBackPressed;
         playNewEventButton.onTouch -= PlayNewEventButtonEvent;
         App.Instance.OnPlayerInitializedEvent -= PlayerInitialized;
         App.Instance.OnPlayerLogin -= OnPlayerLoggedEvent;

@@ -96,12 +96,12 @@ public class RetroOlimpicUser : ParseBaseUser
 
         if (isBest)
         {
-            NewRecordHelper h = new NewRecordHelper();
+            NewRecordHelper newRecord = new NewRecordHelper();
             // Stays null for a sport played for the first time.
-            h.oldSportData = oldSportData;
-            h.newSportData = _newSportData;
+            newRecord.oldSportData = oldSportData;
+            newRecord.newSportData = _newSportData;
 
-            NewRecordTray = h;
+            NewRecordTray = newRecord;
         }
 
         return isBest;
