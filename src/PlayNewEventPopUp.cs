@@ -59,7 +59,7 @@ public class PlayNewEventPopUp : PopUp
 		renderer.enabled = true;
 		quickMatchButton.gameObject.SetActiveRecursively(true);
 		playWithFriendsButton.gameObject.SetActiveRecursively(true);
-		(transform.FindChild("TextTitleMultiplayer") as Transform).renderer.enabled = true;
+		transform.FindChild("TextTitleMultiplayer").renderer.enabled = true;
 		multiMenu.logoutFacebook.gameObject.SetActiveRecursively(false);
 	}
 
@@ -79,7 +79,7 @@ public class PlayNewEventPopUp : PopUp
 		renderer.enabled = false;
 		quickMatchButton.gameObject.SetActiveRecursively(false);
 		playWithFriendsButton.gameObject.SetActiveRecursively(false);
-		(transform.FindChild("TextTitleMultiplayer") as Transform).renderer.enabled = false;
+		transform.FindChild("TextTitleMultiplayer").renderer.enabled = false;
 	}
 	
 	public void PlayWithFriendsButtonEvent(DeviceInput _input, GameObject _sender) {
@@ -112,7 +112,7 @@ public class PlayNewEventPopUp : PopUp
 		renderer.enabled = false;
 		quickMatchButton.gameObject.SetActiveRecursively(false);
 		playWithFriendsButton.gameObject.SetActiveRecursively(false);
-		(transform.FindChild("TextTitleMultiplayer") as Transform).renderer.enabled = false;
+		transform.FindChild("TextTitleMultiplayer").renderer.enabled = false;
 		facebookFriendsWindow.SetActiveRecursively(true);
 		exampleFriendSlate.gameObject.SetActiveRecursively(false);
 		EnableBackgroundSlate(false);
