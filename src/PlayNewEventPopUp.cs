@@ -133,8 +133,7 @@ public class PlayNewEventPopUp : PopUp
 	
 	private IEnumerator FriendLoopCoroutine()
 	{
-		var result = facebookGetFriendsResult;
-		var friends = (result as Hashtable)["data"] as ArrayList;
+		var friends = (facebookGetFriendsResult as Hashtable)["data"] as ArrayList;
 		createdSlates = new List<FacebookFriendSlate>();
 		
 		if(App.Instance.GetUser().friends != null)
