@@ -54,16 +54,16 @@ public class CustomLineRenderer : MonoBehaviour, IPoolable
 			Vector3 previousNormal = Vector3.zero;
 			for (int i = 0; i < points.Count - 1; ++i)
 			{
-				Vector3 a = points[i + 1].position - points[i].position;
+				Vector3 segment = points[i + 1].position - points[i].position;
 				// Side direction is perpendicular to the segment and Vector3.up; a segment along
 				// up gives a zero normal.
-				Vector3 normal = Vector3.Cross(a, tangent).normalized;
+				Vector3 normal = Vector3.Cross(segment, tangent).normalized;
 				
 				// Inner points use the average of incoming and outgoing normals, half the width
 				// each side; the first point has only the outgoing one.
-				Vector3 m = (previousNormal + normal).normalized * points[i].width / 2f;
-				vertices[i * 2]     = points[i].position - m;
-				vertices[i * 2 + 1] = points[i].position + m;
+				Vector3 sideOffset = (previousNormal + normal).normalized * points[i].width / 2f;
+				vertices[i * 2]     = points[i].position - sideOffset;
+				vertices[i * 2 + 1] = points[i].position + sideOffset;
 				
 				normals[i * 2] = normals[i * 2 + 1] = tangent;
 				colors[i * 2] = colors[i * 2 + 1] = points[i].color;

@@ -53,7 +53,7 @@ public abstract class FixedText : MonoBehaviour
 		// Just to bypass a bug, we force it to have no rotation and position
 		Quaternion rot = transform.localRotation;
 		Vector3 pos = transform.localPosition;
-		Vector3 resize = transform.localScale;
+		Vector3 scale = transform.localScale;
 		Transform parent = transform.parent;
 		// Detached and reset so the world bounds equal the unscaled local size, free of any
 		// parent's scale or rotation.
@@ -67,7 +67,7 @@ public abstract class FixedText : MonoBehaviour
 		transform.parent = parent;
 		transform.localRotation = rot;
 		transform.localPosition = pos;
-		transform.localScale = resize;
+		transform.localScale = scale;
 		
 		return localBound;
 	}

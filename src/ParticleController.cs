@@ -185,15 +185,15 @@ public class ParticleController : MonoBehaviour {
 
     private void DeactivateChild(int childIndex) {
         particlesSystem[childIndex].particleSystem.enabled = false;
-        int actives = 0;
+        int disabledCount = 0;
         for (int i = 0; i < particlesSystem.Length; i++) {
-            // This counts disabled emitters, despite the variable name. Once every emitter is
+            // This counts disabled emitters. Once every emitter is
             // disabled, the controller stops, calls Finished() and hides itself.
             if (particlesSystem[i] != null && particlesSystem[i].particleSystem != null && !particlesSystem[i].particleSystem.enabled) {
-                actives++;
+                disabledCount++;
             }
         }
-        if (actives == particlesSystem.Length) {
+        if (disabledCount == particlesSystem.Length) {
             StopAllCoroutines();
             this.isActive = false;
             Finished();

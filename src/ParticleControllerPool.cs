@@ -26,7 +26,7 @@ public class ParticleControllerPool {
         }
     }
 
-    private static List<ParticleControllerPool> instance = null;
+    private static List<ParticleControllerPool> pools = null;
 
     /// <summary>
     /// Registers a pool for the particle prefab, unless one with its name is already registered.
@@ -34,15 +34,15 @@ public class ParticleControllerPool {
     /// <param name='_particlePrefab'>Prefab holding a ParticleController.</param>
     /// <param name='_root'>Parent for the pooled objects.</param>
     public static void RegisterParticles(GameObject _particlePrefab, GameObject _root) {
-        if (instance == null) {
-            instance = new List<ParticleControllerPool>();
+        if (pools == null) {
+            pools = new List<ParticleControllerPool>();
         }
 
         // check if are already this particle system
-        for (int i = 0; i < instance.Count; i++) {
+        for (int i = 0; i < pools.Count; i++) {
             // Pools are keyed by prefab name, so two prefabs with the same name share the first
             // one registered.
-            if (instance[i].name == _particlePrefab.name) {
+            if (pools[i].name == _particlePrefab.name) {
                 return;
             }
         }
@@ -54,23 +54,23 @@ public class ParticleControllerPool {
             // same object.
             int poolSize = controller.IsOneShot() ? 1 : controller.poolSize;
             ParticleControllerPool pol = new ParticleControllerPool(_particlePrefab.name, poolSize, _particlePrefab, _root);
-            instance.Add(pol);
+            pools.Add(pol);
         }
     }
 
     public static void Clear() {
-        if (instance != null) {
+        if (pools != null) {
             // This only drops the pools from the list. Their instantiated objects remain in the
             // scene.
-            instance.Clear();
+            pools.Clear();
         }
     }
 
     public static void RemoveParticles(string _name) {
-        if (instance != null) {
-            for (int i = 0; i < instance.Count; i++) {
-                if (instance[i].name == _name) {
-                    instance.Remove(instance[i]);
+        if (pools != null) {
+            for (int i = 0; i < pools.Count; i++) {
+                if (pools[i].name == _name) {
+                    pools.Remove(pools[i]);
                     break;
                 }
             }
@@ -80,9 +80,9 @@ public class ParticleControllerPool {
     public static ParticleController GetParticle(string _name) {
         // This needs a prior RegisterParticles call. It returns null when the name is unknown or
         // every instance is active.
-        for (int i = 0; i < instance.Count; i++) {
-            if (instance[i].name == _name) {
-                ParticleControllerPool pool = instance[i];
+        for (int i = 0; i < pools.Count; i++) {
+            if (pools[i].name == _name) {
+                ParticleControllerPool pool = pools[i];
                 for (int j = 0; j < pool.pool.Length; j++) {
                     if (!pool.pool[j].isActive) {
                         return pool.pool[j];
@@ -94,9 +94,9 @@ public class ParticleControllerPool {
     }
 
     public static void LaunchParticles(string _name, Vector3 _position) {
-        for (int i = 0; i < instance.Count; i++) {
-            if (instance[i].name == _name) {
-                ParticleControllerPool pool = instance[i];
+        for (int i = 0; i < pools.Count; i++) {
+            if (pools[i].name == _name) {
+                ParticleControllerPool pool = pools[i];
                 for (int j = 0; j < pool.pool.Length; j++) {
                     // The first one-shot instance is always re-emitted at the new position, even
                     // while it is still active.
@@ -115,9 +115,9 @@ public class ParticleControllerPool {
     }
     
     public static void LaunchParticles(string _name, Vector3 _position, Transform _transform) {
-        for (int i = 0; i < instance.Count; i++) {
-            if (instance[i].name == _name) {
-                ParticleControllerPool pool = instance[i];
+        for (int i = 0; i < pools.Count; i++) {
+            if (pools[i].name == _name) {
+                ParticleControllerPool pool = pools[i];
                 for (int j = 0; j < pool.pool.Length; j++) {
                     if (!pool.pool[j].isActive) {
                         pool.pool[j].transform.position = _position;

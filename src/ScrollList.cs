@@ -152,8 +152,8 @@ public class ScrollList : UIControl
             }
             else if (localPosition.x > lowerLimit.position.x)
             {
-                float num = scrollableRoot.InverseTransformPoint(lowerLimit.position).x - localPosition.x - elementWidth;
-                scrollPositionLowerReminder = new Vector3(num, scrollableRoot.transform.localPosition.y, scrollableRoot.transform.localPosition.z);
+                float x = scrollableRoot.InverseTransformPoint(lowerLimit.position).x - localPosition.x - elementWidth;
+                scrollPositionLowerReminder = new Vector3(x, scrollableRoot.transform.localPosition.y, scrollableRoot.transform.localPosition.z);
             }
             else
             {
@@ -205,25 +205,25 @@ public class ScrollList : UIControl
         {
             // Coasting decelerates with the soft rate, or with the hard rate once a limit is
             // passed. Past maxDistanceFromLimit the inertia is dropped at once.
-            float num = decelerationEaseVelocity;
-            float num2 = 0f;
+            float decelerationRate = decelerationEaseVelocity;
+            float distancePastLimit = 0f;
             if (UpperLimitReatched())
             {
                 UpperLimitExceeded();
-                num2 = Vector3.Distance(scrollableElements[0].transform.position, upperLimit.transform.position);
-                num = hardDecelerationEaseVelocity;
+                distancePastLimit = Vector3.Distance(scrollableElements[0].transform.position, upperLimit.transform.position);
+                decelerationRate = hardDecelerationEaseVelocity;
             }
             if (LowerLimitReatched())
             {
                 LowerLimitExceeded();
-                num = hardDecelerationEaseVelocity;
-                num2 = Vector3.Distance(scrollableElements[scrollableElements.Length - 1].transform.position, lowerLimit.transform.position);
+                decelerationRate = hardDecelerationEaseVelocity;
+                distancePastLimit = Vector3.Distance(scrollableElements[scrollableElements.Length - 1].transform.position, lowerLimit.transform.position);
             }
-            if (num2 > maxDistanceFromLimit)
+            if (distancePastLimit > maxDistanceFromLimit)
             {
                 currentAcceleration = Vector3.zero;
             }
-            currentAcceleration = Vector3.Lerp(currentAcceleration, Vector3.zero, num * deltaTime);
+            currentAcceleration = Vector3.Lerp(currentAcceleration, Vector3.zero, decelerationRate * deltaTime);
             // Lerp only approaches zero, so the inertia is cut below 0.05 to let the list reach
             // the rest, snap or stopped state.
             if (currentAcceleration.magnitude <= 0.05f)
@@ -297,10 +297,10 @@ public class ScrollList : UIControl
             RaycastHit[] array = Physics.RaycastAll(ray);
             foreach (RaycastHit hit in array)
             {
-                UIControl component = hit.transform.GetComponent<UIControl>();
-                if (component != null && component.GetComponent<ScrollList>() == null)
+                UIControl control = hit.transform.GetComponent<UIControl>();
+                if (control != null && control.GetComponent<ScrollList>() == null)
                 {
-                    component.OnTouchUp(_touchInfo, component.gameObject);
+                    control.OnTouchUp(_touchInfo, control.gameObject);
                     break;
                 }
             }
@@ -332,12 +332,12 @@ public class ScrollList : UIControl
             {
                 oldTouchPosition = _newPosition;
             }
-            Vector3 a = _newPosition - oldTouchPosition;
+            Vector3 delta = _newPosition - oldTouchPosition;
             oldTouchPosition = _newPosition;
-            Vector3 vector = new Vector3(Mathf.Abs(scrollListAxis.x), Mathf.Abs(scrollListAxis.y), Mathf.Abs(scrollListAxis.z));
-            a.Scale(vector);
-            float num = 1f;
-            float num2 = 0f;
+            Vector3 axisMask = new Vector3(Mathf.Abs(scrollListAxis.x), Mathf.Abs(scrollListAxis.y), Mathf.Abs(scrollListAxis.z));
+            delta.Scale(axisMask);
+            float dragFactor = 1f;
+            float distancePastLimit = 0f;
             // The overshoot flags are recomputed on every move, so a flag only lasts while the
             // list is still beyond its limit, whichever way it moves.
             upperLimitExceeded = upperLimitExceeded && LimitReatched(scrollableElements[0].transform.position, upperLimit.position, true);
@@ -345,35 +345,35 @@ public class ScrollList : UIControl
             if (UpperLimitReatched())
             {
                 UpperLimitExceeded();
-                num2 = Vector3.Distance(scrollableElements[0].transform.position, upperLimit.transform.position);
+                distancePastLimit = Vector3.Distance(scrollableElements[0].transform.position, upperLimit.transform.position);
                 currentAcceleration = Vector3.zero;
             }
             if (LowerLimitReatched())
             {
                 LowerLimitExceeded();
-                num2 = Vector3.Distance(scrollableElements[scrollableElements.Length - 1].transform.position, lowerLimit.transform.position);
+                distancePastLimit = Vector3.Distance(scrollableElements[scrollableElements.Length - 1].transform.position, lowerLimit.transform.position);
                 currentAcceleration = Vector3.zero;
             }
             // Rubber-band factor. At 25 units past the limit with a maximum of 50, a drag moves
             // the content at half speed.
-            num *= 1f - num2 / maxDistanceFromLimit;
-            Vector3 vector2 = new Vector3(InputHandler.Touches[0].deltaPosition.normalized.x, InputHandler.Touches[0].deltaPosition.normalized.y, 0f);
-            vector2.Scale(vector);
+            dragFactor *= 1f - distancePastLimit / maxDistanceFromLimit;
+            Vector3 fingerDirection = new Vector3(InputHandler.Touches[0].deltaPosition.normalized.x, InputHandler.Touches[0].deltaPosition.normalized.y, 0f);
+            fingerDirection.Scale(axisMask);
             // Dragging back toward the inside moves at full speed; the flag stays while the list is
             // still past the limit, so a release there springs it back.
-            if (upperLimitExceeded && vector2.normalized == scrollListAxis * -1f)
+            if (upperLimitExceeded && fingerDirection.normalized == scrollListAxis * -1f)
             {
-                scrollableRoot.transform.localPosition += a;
+                scrollableRoot.transform.localPosition += delta;
                 upperLimitExceeded = LimitReatched(scrollableElements[0].transform.position, upperLimit.position, true);
             }
-            else if (lowerLimitExceeded && vector2.normalized == scrollListAxis)
+            else if (lowerLimitExceeded && fingerDirection.normalized == scrollListAxis)
             {
-                scrollableRoot.transform.localPosition += a;
+                scrollableRoot.transform.localPosition += delta;
                 lowerLimitExceeded = LimitReatched(scrollableElements[scrollableElements.Length - 1].transform.position, lowerLimit.position, false);
             }
-            else if (num2 < maxDistanceFromLimit)
+            else if (distancePastLimit < maxDistanceFromLimit)
             {
-                scrollableRoot.transform.localPosition += a * num;
+                scrollableRoot.transform.localPosition += delta * dragFactor;
             }
             scrollState = ScrollStates.MOVING;
             Vector3 normalizedInputForce = GetNormalizedInputForce();
@@ -392,13 +392,13 @@ public class ScrollList : UIControl
         if (base.enabled)
         {
             scrollState = ScrollStates.STOPPING;
-            Vector3 b = accumulatedDragForce * (1f / nFrames);
+            Vector3 averageForce = accumulatedDragForce * (1f / nFrames);
             oldTouchPosition = Vector3.zero;
             if (!upperLimitExceeded && !lowerLimitExceeded && currentAcceleration.magnitude < maxAcceleration)
             {
-                currentAcceleration += b;
+                currentAcceleration += averageForce;
             }
-            if (float.IsNaN(b.x) || b.magnitude < dragUmbral || upperLimitExceeded || lowerLimitExceeded)
+            if (float.IsNaN(averageForce.x) || averageForce.magnitude < dragUmbral || upperLimitExceeded || lowerLimitExceeded)
             {
                 currentAcceleration = Vector3.zero;
             }
@@ -417,26 +417,26 @@ public class ScrollList : UIControl
     /// </summary>
     private void SnapCloserElement()
     {
-        float num = float.MaxValue;
-        int num2 = 0;
-        foreach (GameObject gameObject in scrollableElements)
+        float closestDistance = float.MaxValue;
+        int index = 0;
+        foreach (GameObject element in scrollableElements)
         {
-            float num3 = Vector3.Distance(gameObject.transform.position, snapPosition.position);
-            if (num3 < num)
+            float distance = Vector3.Distance(element.transform.position, snapPosition.position);
+            if (distance < closestDistance)
             {
-                num = num3;
-                indexToSnap = num2;
+                closestDistance = distance;
+                indexToSnap = index;
             }
-            num2++;
+            index++;
         }
         if (snapInDirection)
         {
-            float num4 = 0f;
+            float averageForce = 0f;
             if (nFrames != 0)
             {
-                num4 = accumulatedDragForce.magnitude * (1f / nFrames);
+                averageForce = accumulatedDragForce.magnitude * (1f / nFrames);
             }
-            if (num4 > 2f)
+            if (averageForce > 2f)
             {
                 if (forwardDirection && indexToSnap > 0)
                 {
@@ -465,24 +465,24 @@ public class ScrollList : UIControl
     /// </summary>
     private void Snap(int _elementIndex)
     {
-        GameObject gameObject = scrollableElements[_elementIndex];
+        GameObject element = scrollableElements[_elementIndex];
         scrollState = ScrollStates.SNAPPING;
-        Vector3 b = snapPosition.position - gameObject.transform.position;
-        b.Scale(new Vector3(Mathf.Abs(scrollListAxis.x), Mathf.Abs(scrollListAxis.y), Mathf.Abs(scrollListAxis.z)));
-        snappedPosition = scrollableRoot.localPosition + b;
+        Vector3 offset = snapPosition.position - element.transform.position;
+        offset.Scale(new Vector3(Mathf.Abs(scrollListAxis.x), Mathf.Abs(scrollListAxis.y), Mathf.Abs(scrollListAxis.z)));
+        snappedPosition = scrollableRoot.localPosition + offset;
     }
 
     private Vector3 GetNormalizedInputForce()
     {
-        Vector3 zero = Vector3.zero;
+        Vector3 force = Vector3.zero;
         if (InputHandler.TouchCount >= 1 && InputHandler.Touches[0].phase == DeviceInput.Phase.Moved)
         {
-            Vector3 a = new Vector3(InputHandler.Touches[0].deltaPosition.x, InputHandler.Touches[0].deltaPosition.y);
-            Vector3 b = new Vector3(Mathf.Abs(scrollListAxis.x), Mathf.Abs(scrollListAxis.y), Mathf.Abs(scrollListAxis.z));
-            a.Scale(b);
-            zero = a * inputForceMultiplier;
+            Vector3 delta = new Vector3(InputHandler.Touches[0].deltaPosition.x, InputHandler.Touches[0].deltaPosition.y);
+            Vector3 axisMask = new Vector3(Mathf.Abs(scrollListAxis.x), Mathf.Abs(scrollListAxis.y), Mathf.Abs(scrollListAxis.z));
+            delta.Scale(axisMask);
+            force = delta * inputForceMultiplier;
         }
-        return zero;
+        return force;
     }
 
     /// <summary>
@@ -536,21 +536,21 @@ public class ScrollList : UIControl
     {
         bool result;
         Vector3 b = _elementPosition;
-        Vector3 a = b - _scrollLimit;
-        float num = 0f;
+        Vector3 offset = b - _scrollLimit;
+        float side = 0f;
         if (scrollType == ScrollType.VERTICAL)
         {
-            num = BravoMaths.AngleDir(a, Vector3.right, Vector3.forward);
+            side = BravoMaths.AngleDir(offset, Vector3.right, Vector3.forward);
         }
         if (scrollType == ScrollType.HORIZONTAL)
         {
-            num = BravoMaths.AngleDir(a, Vector3.up, Vector3.forward);
+            side = BravoMaths.AngleDir(offset, Vector3.up, Vector3.forward);
         }
         if (_upper)
         {
-            num *= -1f;
+            side *= -1f;
         }
-        if (num < 0f)
+        if (side < 0f)
         {
             result = true;
         }
@@ -603,9 +603,9 @@ public class ScrollList : UIControl
         base.enabled = true;
         Enable = true;
         scrollableElements = _scrollableElements;
-        foreach (GameObject gameObject in scrollableElements)
+        foreach (GameObject element in scrollableElements)
         {
-            gameObject.transform.parent = scrollableRoot;
+            element.transform.parent = scrollableRoot;
         }
         softClip.UpdateClipList();
         UpdateBounds();
@@ -632,9 +632,9 @@ public class ScrollList : UIControl
     /// </summary>
     public void Clear()
     {
-        foreach (GameObject gameObject in scrollableElements)
+        foreach (GameObject element in scrollableElements)
         {
-            UnityEngine.Object.Destroy(gameObject);
+            UnityEngine.Object.Destroy(element);
         }
     }
 
@@ -669,24 +669,24 @@ public class ScrollList : UIControl
 
     public void Delete(GameObject _elementToDelete)
     {
-        int num = 0;
-        bool flag = false;
-        foreach (GameObject gameObject in scrollableElements)
+        int index = 0;
+        bool found = false;
+        foreach (GameObject element in scrollableElements)
         {
-            if (gameObject == _elementToDelete)
+            if (element == _elementToDelete)
             {
-                flag = true;
+                found = true;
                 break;
             }
-            num++;
+            index++;
         }
-        if (!flag)
+        if (!found)
         {
             Debug.LogError(_elementToDelete.name + " not finded in scrollableElements");
         }
         else
         {
-            Delete(num);
+            Delete(index);
         }
     }
 
@@ -700,12 +700,12 @@ public class ScrollList : UIControl
         if (_indexToDelete < scrollableElements.Length - 1)
         {
             Vector3 normalized = (localPosition - scrollableElements[_indexToDelete + 1].transform.localPosition).normalized;
-            float num = Vector3.Distance(localPosition, scrollableElements[_indexToDelete + 1].transform.localPosition);
+            float spacing = Vector3.Distance(localPosition, scrollableElements[_indexToDelete + 1].transform.localPosition);
             for (int i = _indexToDelete + 1; i < scrollableElements.Length; i++)
             {
-                scrollableElements[i].transform.localPosition += num * normalized;
+                scrollableElements[i].transform.localPosition += spacing * normalized;
             }
-            scrollPositionLowerReminder -= normalized * num;
+            scrollPositionLowerReminder -= normalized * spacing;
         }
         UnityEngine.Object.Destroy(scrollableElements[_indexToDelete]);
         scrollableElements = RemoveIndices(scrollableElements, _indexToDelete);
@@ -716,19 +716,19 @@ public class ScrollList : UIControl
     /// </summary>
     private GameObject[] RemoveIndices(GameObject[] IndicesArray, int RemoveAt)
     {
-        GameObject[] array = new GameObject[IndicesArray.Length - 1];
-        int num = 0;
-        int num2 = 0;
-        while (num < IndicesArray.Length)
+        GameObject[] result = new GameObject[IndicesArray.Length - 1];
+        int readIndex = 0;
+        int writeIndex = 0;
+        while (readIndex < IndicesArray.Length)
         {
-            if (num != RemoveAt)
+            if (readIndex != RemoveAt)
             {
-                array[num2] = IndicesArray[num];
-                num2++;
+                result[writeIndex] = IndicesArray[readIndex];
+                writeIndex++;
             }
-            num++;
+            readIndex++;
         }
-        return array;
+        return result;
     }
 
     private enum ScrollStates

@@ -98,53 +98,53 @@ public class SlideBar : MonoBehaviour
     /// </summary>
     public void DragableAnchorMovedEvent(DeviceInput _input, Vector3 _newPosition)
     {
-        bool flag = false;
-        bool flag2 = true;
-        bool flag3 = false;
+        bool snapped = false;
+        bool forward = true;
+        bool unmoved = false;
         // A zero previous position marks the first event after a release or a snap, so the delta
         // is skipped for that frame.
         if (previousFrameAnchorPosition != Vector3.zero)
         {
-            Vector3 vector = _newPosition - previousFrameAnchorPosition;
-            Vector3 position = myAnchorTransform.position + Vector3.Scale(vector, new Vector3(Mathf.Abs(movementAxis.x), Mathf.Abs(movementAxis.y), Mathf.Abs(movementAxis.z)));
+            Vector3 delta = _newPosition - previousFrameAnchorPosition;
+            Vector3 draggedPosition = myAnchorTransform.position + Vector3.Scale(delta, new Vector3(Mathf.Abs(movementAxis.x), Mathf.Abs(movementAxis.y), Mathf.Abs(movementAxis.z)));
             if (snap)
             {
-                if (vector.magnitude > snapUmbral)
+                if (delta.magnitude > snapUmbral)
                 {
-                    float num = Vector3.Distance(position, originalAnchorPosition);
-                    flag2 = IsForward(vector);
-                    flag3 = (num == previousDistanceFromOrigin);
-                    previousDistanceFromOrigin = num;
+                    float distanceFromOrigin = Vector3.Distance(draggedPosition, originalAnchorPosition);
+                    forward = IsForward(delta);
+                    unmoved = (distanceFromOrigin == previousDistanceFromOrigin);
+                    previousDistanceFromOrigin = distanceFromOrigin;
                 }
                 else
                 {
-                    flag3 = true;
+                    unmoved = true;
                 }
                 // Step length. A travel of 100 with values from 0 to 10 gives steps of 10 units.
-                float num2 = maxDistance / (float)minMaxDifference;
-                currentPosition = Mathf.RoundToInt(GetCurrentPercentage() * maxDistance / num2);
-                float num3 = num2 * (float)(currentPosition + 1);
-                num3 = Mathf.Clamp(num3, num2, maxDistance);
-                float num4 = num2 * (float)(currentPosition - 1);
-                num4 = Mathf.Clamp(num4, 0f, num2 * (float)minMaxDifference);
-                if (num3 <= maxDistance && flag2 && !flag3)
+                float stepLength = maxDistance / (float)minMaxDifference;
+                currentPosition = Mathf.RoundToInt(GetCurrentPercentage() * maxDistance / stepLength);
+                float nextStepDistance = stepLength * (float)(currentPosition + 1);
+                nextStepDistance = Mathf.Clamp(nextStepDistance, stepLength, maxDistance);
+                float previousStepDistance = stepLength * (float)(currentPosition - 1);
+                previousStepDistance = Mathf.Clamp(previousStepDistance, 0f, stepLength * (float)minMaxDifference);
+                if (nextStepDistance <= maxDistance && forward && !unmoved)
                 {
-                    myAnchorTransform.position = originalAnchorPosition + movementAxis * num3;
-                    flag = true;
+                    myAnchorTransform.position = originalAnchorPosition + movementAxis * nextStepDistance;
+                    snapped = true;
                 }
-                else if (num4 >= 0f && !flag2 && !flag3)
+                else if (previousStepDistance >= 0f && !forward && !unmoved)
                 {
-                    myAnchorTransform.position = originalAnchorPosition + movementAxis * num4;
-                    flag = true;
+                    myAnchorTransform.position = originalAnchorPosition + movementAxis * previousStepDistance;
+                    snapped = true;
                 }
                 else
                 {
-                    flag = true;
+                    snapped = true;
                 }
             }
             else
             {
-                myAnchorTransform.position = position;
+                myAnchorTransform.position = draggedPosition;
                 if (IsMinimumReached())
                 {
                     myAnchorTransform.position = originalAnchorPosition + movementAxis * maxDistance;
@@ -172,7 +172,7 @@ public class SlideBar : MonoBehaviour
         }
         // After a snap the reference is cleared, so the next move starts fresh rather than
         // measuring from before the jump.
-        if (!flag)
+        if (!snapped)
         {
             previousFrameAnchorPosition = _newPosition;
         }
@@ -255,9 +255,9 @@ public class SlideBar : MonoBehaviour
             Debug.LogError("You must assign a valid value for SlideBar between: " + minValue + " " + maxValue);
         }
         _value = Mathf.Clamp(_value, minValue, maxValue);
-        float a = maxValue - minValue;
-        float b = _value - minValue;
-        float num = b / a;
+        float range = maxValue - minValue;
+        float offset = _value - minValue;
+        float num = offset / range;
         SetPercentage(num);
     }
 
