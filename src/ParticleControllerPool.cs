@@ -16,9 +16,8 @@ public class ParticleControllerPool {
 
         for (int i = 0; i < pool.Length; i++) {
             GameObject go = GameObject.Instantiate(_particles, Vector3.zero, Quaternion.identity) as GameObject;
-            ParticleController component = go.GetComponent<ParticleController>();
 
-            pool[i] = component;
+            pool[i] = go.GetComponent<ParticleController>();
             pool[i].Activate(false);
             if (parent != null) {
                 pool[i].transform.parent = parent.transform;
@@ -53,8 +52,7 @@ public class ParticleControllerPool {
             // A fully one-shot prefab needs only one instance, since LaunchParticles re-emits the
             // same object.
             int poolSize = controller.IsOneShot() ? 1 : controller.poolSize;
-            ParticleControllerPool pol = new ParticleControllerPool(_particlePrefab.name, poolSize, _particlePrefab, _root);
-            pools.Add(pol);
+            pools.Add(new ParticleControllerPool(_particlePrefab.name, poolSize, _particlePrefab, _root));
         }
     }
 

@@ -294,8 +294,7 @@ public class ScrollList : UIControl
         {
             Vector3 origin = new Vector3(_touchInfo.position.x, _touchInfo.position.y, 0f);
             Ray ray = inputCamera.ScreenPointToRay(origin);
-            RaycastHit[] array = Physics.RaycastAll(ray);
-            foreach (RaycastHit hit in array)
+            foreach (RaycastHit hit in Physics.RaycastAll(ray))
             {
                 UIControl control = hit.transform.GetComponent<UIControl>();
                 if (control != null && control.GetComponent<ScrollList>() == null)
@@ -376,8 +375,7 @@ public class ScrollList : UIControl
                 scrollableRoot.transform.localPosition += delta * dragFactor;
             }
             scrollState = ScrollStates.MOVING;
-            Vector3 normalizedInputForce = GetNormalizedInputForce();
-            accumulatedDragForce += normalizedInputForce;
+            accumulatedDragForce += GetNormalizedInputForce();
             UpdateDirectionStatus();
             lastScrollListPosition = scrollableRoot.position;
         }
@@ -535,8 +533,7 @@ public class ScrollList : UIControl
     private bool LimitReatched(Vector3 _elementPosition, Vector3 _scrollLimit, bool _upper)
     {
         bool result;
-        Vector3 b = _elementPosition;
-        Vector3 offset = b - _scrollLimit;
+        Vector3 offset = _elementPosition - _scrollLimit;
         float side = 0f;
         if (scrollType == ScrollType.VERTICAL)
         {
@@ -579,14 +576,12 @@ public class ScrollList : UIControl
 
     public void InitializeScrollList(List<MonoBehaviour> _scrollableElements)
     {
-        GameObject[] _scrollableElements2 = Array.ConvertAll(_scrollableElements.ToArray(), (MonoBehaviour item) => item.gameObject);
-        InitializeScrollList(_scrollableElements2);
+        InitializeScrollList(Array.ConvertAll(_scrollableElements.ToArray(), (MonoBehaviour item) => item.gameObject));
     }
 
     public void InitializeScrollList(MonoBehaviour[] _scrollableElements)
     {
-        GameObject[] _scrollableElements2 = Array.ConvertAll(_scrollableElements, (MonoBehaviour item) => item.gameObject);
-        InitializeScrollList(_scrollableElements2);
+        InitializeScrollList(Array.ConvertAll(_scrollableElements, (MonoBehaviour item) => item.gameObject));
     }
 
     public void InitializeScrollList(List<GameObject> _scrollableElements)

@@ -184,14 +184,12 @@ public class SlideBar : MonoBehaviour
 
     private bool IsMinimumReached()
     {
-        float a = Vector3.Distance(myAnchorTransform.position, originalAnchorPosition);
-        return a >= maxDistance;
+        return Vector3.Distance(myAnchorTransform.position, originalAnchorPosition) >= maxDistance;
     }
 
     private bool IsMaximumReached()
     {
-        float a = Vector3.Distance(myAnchorTransform.position, farthestAnchorPosition);
-        return a >= maxDistance;
+        return Vector3.Distance(myAnchorTransform.position, farthestAnchorPosition) >= maxDistance;
     }
 
     private bool IsForward(Vector3 direction)
@@ -230,8 +228,7 @@ public class SlideBar : MonoBehaviour
     /// </summary>
     public float GetCurrentPercentage()
     {
-        float a = Vector3.Distance(myAnchorTransform.position, originalAnchorPosition);
-        return a / maxDistance;
+        return Vector3.Distance(myAnchorTransform.position, originalAnchorPosition) / maxDistance;
     }
 
     public float GetCurrentDistance()
@@ -257,16 +254,14 @@ public class SlideBar : MonoBehaviour
         _value = Mathf.Clamp(_value, minValue, maxValue);
         float range = maxValue - minValue;
         float offset = _value - minValue;
-        float num = offset / range;
-        SetPercentage(num);
+        SetPercentage(offset / range);
     }
 
     public void SetPercentage(float _newPercentage)
     {
         _newPercentage = Mathf.Clamp(_newPercentage, 0f, 1f);
         // Sets the anchor and the fill without raising the change event.
-        Vector3 vector = originalAnchorPosition + movementAxis * maxDistance * _newPercentage;
-        myAnchorTransform.position = vector;
+        myAnchorTransform.position = originalAnchorPosition + movementAxis * maxDistance * _newPercentage;
         if (maskedBar != null)
         {
             if (movementAxis == Vector3.up || movementAxis == Vector3.down)
